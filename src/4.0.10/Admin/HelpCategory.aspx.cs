@@ -1,0 +1,92 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Data.OleDb;
+using quatetra;
+using CBMD5;
+
+namespace quatetra.Admin
+{
+    /// <summary>
+    /// HelpCategory 的摘要说明。
+    /// </summary>
+    public class HelpCategory : System.Web.UI.Page
+    {
+        protected System.Web.UI.WebControls.DataGrid dgCategoryList;
+
+        private ArticleCategoryDB articleCategoryDB = new ArticleCategoryDB();	
+        private ArticleDB articleDB = new ArticleDB();
+		
+        private void Page_Load(object sender, System.EventArgs e)
+        {
+            AdminDB adminDB = new AdminDB();
+            if(adminDB.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power.IndexOf("HelpCategory")<0)
+            {
+                Response.Write(WebUtils.ShowMsg("您没有此权限，请向超级管理员申请"));
+                Response.Write(WebUtils.Redirect("Main.aspx"));
+            }
+            
+            if (!IsPostBack)
+                Bind();
+        }
+
+        private void Bind()
+        {
+            OleDbDataReader reader = articleCategoryDB.GetArticleCategorysByType(4);
+            dgCategoryList.DataSource = reader;
+            dgCategoryList.DataBind();
+            reader.Close();
+
+            //改变背景色
+            for(int i=0; i<dgCategoryList.Items.Count; i++)
+            {
+                dgCategoryList.Items[i].Attributes.Add("onMouseOver", "this.style.backgroundColor='#EDF6FF'");
+                dgCategoryList.Items[i].Attributes.Add("onMouseOut", "this.style.backgroundColor='#f3f3f3'");
+            }
+        }
+        public string GetVisibility(string sort, string type)
+        {
+            string visibility = "visible";
+            if(type == "U" && (int.Parse(sort) ==articleCategoryDB.GetSort(4,"asc")))
+                visibility = "hidden";
+            if(type == "D" && (int.Parse(sort) == articleCategoryDB.GetSort(4,"desc")))
+                visibility = "hidden";
+            return visibility;
+        }
+
+        #region Web 窗体设计器生成的代码
+        override protected void OnInit(EventArgs e)
+        {
+            //
+            // CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+            //
+            InitializeComponent();
+            base.OnInit(e);
+        }
+		
+        /// <summary>
+        /// 设计器支持所需的方法 - 不要使用代码编辑器修改
+        /// 此方法的内容。
+        /// </summary>
+        private void InitializeComponent()
+        {    
+            this.dgCategoryList.DeleteCommand += new System.Web.UI.WebControls.DataGridCommandEventHandler(this.dgCategoryList_DeleteCommand);
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+        #endregion
+
+        private void dgCategoryList_DeleteCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
+        {
+            OleDbDataReader reader = articleDB.GetArticlesByCategoryID(int.Parse(dgCategoryList.DataKeys[e.Item.ItemIndex].ToString()));
+            while (reader.Read())
+                articleDB.DeleteArticle(int.Parse(reader["ArticleID"].ToString()));
+            reader.Close();
+            articleCategoryDB.DeleteArticleCategory(int.Parse(dgCategoryList.DataKeys[e.Item.ItemIndex].ToString()));
+            Bind();
+        }
+    }
+}

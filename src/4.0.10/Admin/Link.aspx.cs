@@ -1,0 +1,101 @@
+namespace quatetra.Admin
+{
+	using System;
+	using System.Web;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+	using System.Data.OleDb;
+	using quatetra.Components;
+	using quatetra;
+	using CBMD5;
+	using PayPal.Web.Controls;
+
+	/// <summary>
+	///		Link 的摘要说明。
+	/// </summary>
+	public class Link : System.Web.UI.Page
+	{
+		protected System.Web.UI.WebControls.DataGrid dgList;
+
+		LinkDB linkDB=new LinkDB();
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			AdminDB adminDB = new AdminDB();
+			if(adminDB.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power.IndexOf("Link")<0)
+			{
+				Response.Write(WebUtils.ShowMsg("您没有此权限，请向超级管理员申请"));
+				Response.Write(WebUtils.Redirect("Main.aspx"));
+			}
+			if (!IsPostBack)
+				Bind();
+		}
+
+		private void Bind()
+		{
+			OleDbDataReader reader=linkDB.GetLinks(Request.QueryString["type"]);
+			dgList.DataSource=reader;
+			dgList.DataBind();
+			reader.Close();
+
+			//改变背景色
+			for(int i=0; i<dgList.Items.Count; i++)
+			{
+				dgList.Items[i].Attributes.Add("onMouseOver", "this.style.backgroundColor='#EDF6FF'");
+				dgList.Items[i].Attributes.Add("onMouseOut", "this.style.backgroundColor='#f3f3f3'");
+			}
+		}
+
+		public string GetVisibility(string sort,string type)
+		{
+			string visibility="visible";
+			if(type=="U"&&(int.Parse(sort)==linkDB.GetSort(Request.QueryString["type"],"asc")))
+				visibility="hidden";
+			if(type=="D"&&(int.Parse(sort)==linkDB.GetSort(Request.QueryString["type"],"desc")))
+				visibility="hidden";
+
+			return visibility;
+		}
+
+		public string GetLogo(string url,string logo)
+		{
+			string url1="";
+			if(logo!="")
+			{
+				url1="<a href='"+url+"' target=_blank><img src='"+logo+"' border='0'></a>";
+			}
+			return url1;
+		}
+
+		
+		
+		
+		#region Web 窗体设计器生成的代码
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要使用代码编辑器修改
+		/// 此方法的内容。
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.dgList.DeleteCommand += new System.Web.UI.WebControls.DataGridCommandEventHandler(this.dgList_DeleteCommand);
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+
+		private void dgList_DeleteCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
+		{
+			linkDB.DeleteLink(int.Parse(dgList.DataKeys[e.Item.ItemIndex].ToString()));
+			Bind();
+		}
+
+	}
+}

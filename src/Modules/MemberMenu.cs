@@ -1,0 +1,87 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+
+namespace quatetra.Modules
+{
+	/// <summary>
+	///		Summary description for MemberMenu.
+	/// </summary>
+	public class MemberMenu : System.Web.UI.UserControl
+	{
+		public ConfigDetails config = new ConfigDetails();
+		public MemberDetails user = new MemberDetails();
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// load config
+			ConfigDB conDB = new ConfigDB();
+			config = conDB.GetSystemConfig();
+
+			// load user
+			if(WebUtils.CurrentUser != null)
+				user = WebUtils.CurrentUser;
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+
+		public string GetResourceString(string str)
+		{
+			return WebUtils.GetString(str);
+		}
+
+		public string GetFrameCss(string cssMember, string defaultCss)
+		{
+			return (cssMember.Trim()==""?defaultCss:cssMember);
+		}
+
+		public string GetTitlePic(string picMember, string title)
+		{
+			string picStr;			
+			if(picMember.Trim()!="")
+			{
+				picStr="<img src="+picMember+" border=0 alt="+title+">";
+			}
+			else
+			{
+				picStr="<span class=tt>"+title+"</span>";
+			}
+			return picStr;
+		}
+
+		public string GetItemPic(string picMember, string title)
+		{
+			string picStr;			
+			if(picMember.Trim()!="")
+			{
+				picStr="<img src="+picMember+" border=0 alt="+title+">";
+			}
+			else
+			{
+				picStr="<img src=images/items.gif border=0>";
+			}
+			return picStr;
+		}
+	}
+}

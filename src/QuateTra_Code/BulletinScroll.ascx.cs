@@ -1,0 +1,61 @@
+namespace quatetra.Modules
+{
+	using System;
+	using System.Data;
+	using System.Web;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+	using System.Data.SqlClient;	
+	/// <summary>
+	///		BulletinScroll 的摘要说明。
+	/// </summary>
+	public class BulletinScroll : System.Web.UI.UserControl
+	{
+		protected System.Web.UI.WebControls.Repeater rptBulletin;
+        
+		public string GetResourceString(string str)
+		{
+			return WebUtils.GetString(str);
+		}
+
+		public ConfigDetails config=new ConfigDetails();
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		// 在此处放置用户代码以初始化页面
+			ConfigDB cfg=new ConfigDB();
+			config=cfg.GetSystemConfig();
+			if(!IsPostBack)
+				BindBulletin();
+		}
+
+		private void BindBulletin()
+		{
+			ArticleDB ad=new ArticleDB();
+			System.Data.OleDb.OleDbDataReader dr=ad.GetArticles(10);
+			rptBulletin.DataSource=dr;
+			rptBulletin.DataBind();
+			dr.Close();
+		}
+
+		#region Web 窗体设计器生成的代码
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		设计器支持所需的方法 - 不要使用代码编辑器修改
+		///		此方法的内容。
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,80 @@
+namespace quatetra.Admin
+{
+	using System;
+	using System.Web;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+
+	public class MemberPassModify : System.Web.UI.Page
+	{
+		protected System.Web.UI.WebControls.TextBox txtMemberName;
+		protected System.Web.UI.WebControls.TextBox txtNewPassword;
+		protected System.Web.UI.WebControls.TextBox txtManagerPassword;
+		protected System.Web.UI.WebControls.Button btnSubmit;
+		protected System.Web.UI.WebControls.Button btnCancel;
+		
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+
+			if(!Page.IsPostBack)
+			{
+				if(Request.QueryString["MemberName"] != null)
+					txtMemberName.Text = Request.QueryString["MemberName"].Trim();
+
+			}
+		}
+
+		#region Web 窗体设计器生成的代码
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要使用代码编辑器修改
+		/// 此方法的内容。
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.btnSubmit.Click += new System.EventHandler(this.btnSubmit_Click);
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+
+		private void btnSubmit_Click(object sender, System.EventArgs e)
+		{
+			MemberDB memberDB = new MemberDB();
+			MeltaRoMD5 meltaRoMD5 = new MeltaRoMD5();
+			int i =memberDB.GetMemberIDByName(txtMemberName.Text.Trim());
+
+			if(i!=0)
+			{				
+				if(WebUtils.CurrentUser.Password.Trim() == meltaRoMD5.MD5Encrypt(txtManagerPassword.Text.Trim(),16))
+				{
+					memberDB.UpdatePW(i,meltaRoMD5.MD5Encrypt(txtNewPassword.Text.Trim(),16));
+					Response.Write(WebUtils.ShowMsg("操作已成功!"));
+				}
+				else
+				{
+					Response.Write(WebUtils.ShowMsg("您的管理密码有误,请重新操作!"));
+				}
+			}
+			else
+			{
+				Response.Write(WebUtils.ShowMsg("用户名有误,请检查!"));
+			}
+		}
+
+		private void btnCancel_Click(object sender, System.EventArgs e)
+		{
+			Response.Redirect("Member.aspx");
+		}
+
+	}
+}
