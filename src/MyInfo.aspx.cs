@@ -30,7 +30,7 @@ namespace quatetra
 					if(WebUtils.CurrentUser.Name=="anonymous")
 					{
 						Response.Write(GetResourceString("MsgPleaseSignInFirst"));
-						Response.Write(WebUtils.Redirect("/"+ConfigurationSettings.AppSettings["ShopFolder"]+"default.aspx"));
+						Response.Write(WebUtils.Redirect("/"+ConfigurationSettings.AppSettings["ShopFolder"]+"Default.aspx"));
 					}
 				}
 				

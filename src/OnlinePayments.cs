@@ -1,5 +1,4 @@
 using System;
-using PayPal;
 using System.Security.Cryptography;
 using quatetra;
 using System.Data;

@@ -207,7 +207,7 @@ namespace quatetra.Admin
 
         private void btnCancel_Click(object sender, System.EventArgs e)
         {
-            Response.Redirect("Ad.aspx");
+            Response.Redirect("AD.aspx");
         }
 
     }

@@ -16,9 +16,9 @@ namespace quatetra.Admin
 	{
 		protected System.Web.UI.WebControls.Button btnUpload;
 
-		public MeltaRo.Utility.ConfigDetails config = new MeltaRo.Utility.ConfigDetails();
+		public ConfigDetails config = new ConfigDetails();
 
-		private MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
+		private ConfigDB configDB = new ConfigDB();
 
 		protected System.Web.UI.WebControls.Label Label1;
 		protected System.Web.UI.HtmlControls.HtmlInputFile excel1;
@@ -54,9 +54,9 @@ namespace quatetra.Admin
      	public int InsertProduct(DataSet ds, int index)
 		{	
 		
-			MeltaRo.Utility.ProductDB productDB = new MeltaRo.Utility.ProductDB();
+			ProductDB productDB = new ProductDB();
 
-			MeltaRo.Utility.LicxDetails licxDetails = configDB.ValidateLicense(Request.Url.ToString());
+			LicxDetails licxDetails = configDB.ValidateLicense(Request.Url.ToString());
 			if(!licxDetails.Licensed)
 			{
 				int count = productDB.GetProductNum();
@@ -118,34 +118,33 @@ namespace quatetra.Admin
 			try
 			{
 				ID = productDB.AddProduct(
-					ds.Tables[0].Rows[index][0].ToString(), //categoryID
-					ds.Tables[0].Rows[index][17].ToString().Trim(), //mainImgUrl
-					ds.Tables[0].Rows[index][1].ToString(), //productcode
 					ds.Tables[0].Rows[index][2].ToString(), //name
-					" ", //content
+					ds.Tables[0].Rows[index][0].ToString(), //categoryID
+					ds.Tables[0].Rows[index][1].ToString(), //productcode
+					"", "", //brand, customFieldValues
 					ds.Tables[0].Rows[index][3].ToString(), //shortdec
-					ds.Tables[0].Rows[index][4].ToString().Trim(), //金额;
+					"", //unit
+					decimal.Parse(ds.Tables[0].Rows[index][8].ToString().Trim()), //weight
 					decimal.Parse(ds.Tables[0].Rows[index][5].ToString().Trim()),	//产品价格
 					decimal.Parse(ds.Tables[0].Rows[index][6].ToString().Trim()), //会员价
-					decimal.Parse(ds.Tables[0].Rows[index][7].ToString().Trim()), //成本
-					0, //购买数量
-					ds.Tables[0].Rows[index][19].ToString().Trim(), //类型
-					ds.Tables[0].Rows[index][18].ToString(),  //地址
-					ds.Tables[0].Rows[index][8].ToString(), //weight
+					0, //score
+					"nopic.gif", //thumbnail
+					ds.Tables[0].Rows[index][17].ToString().Trim(), //mainImgUrl
+					" ", //content
 					int.Parse(ds.Tables[0].Rows[index][9].ToString()), // store
-					int.Parse(ds.Tables[0].Rows[index][20].ToString().Trim()), //排名
-					isBargainProducts, //means
+					-1, //miniNum
+					true, //isForSale
 					isOffer,
 					isPopProducts,
-					isVolume,
+					isBargainProducts,
 					DateTime.Now, //addTIme
-					1,				//userId
+					1,				//status
 					false, //driect，
-					isDicount,	//单品优惠	
 					isAccess,  //access
-					" ",
-					" ",
-					int.Parse(ds.Tables[0].Rows[index][16].ToString().Trim())	//displayseq
+					isDicount,	//单品优惠	
+					"",
+					"",
+					1	//min
 					);
 			}
 			catch

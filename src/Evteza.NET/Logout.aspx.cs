@@ -28,7 +28,7 @@ namespace quatetra
 			}
 			else if(Request.QueryString["type"]!=null)
 			{
-				Response.Redirect("admin/default.aspx");
+				Response.Redirect("Admin/Default.aspx");
 			}
 			else
 			{

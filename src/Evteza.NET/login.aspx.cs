@@ -129,7 +129,7 @@ namespace quatetra
 		public string GetNavLink(string categoryID,string categoryName,string url)
 		{
 			if(url.Trim()=="")
-				url="list.aspx?cid="+categoryID;
+				url="List.aspx?CatID="+categoryID;
 			return "<a href='"+url+"'>"+categoryName+"</a>";
 		}
 

@@ -27,7 +27,7 @@ namespace quatetra
 				if(WebUtils.CurrentUser.Name=="anonymous")
 				{
 					Response.Write(WebUtils.ShowMsg(GetResourceString("MsgPleaseSignInFirst")));
-					Response.Write(WebUtils.Redirect("/"+ConfigurationSettings.AppSettings["ShopFolder"]+"default.aspx"));
+					Response.Write(WebUtils.Redirect("/"+ConfigurationSettings.AppSettings["ShopFolder"]+"Default.aspx"));
 				}
 			}
 			catch(Exception)

@@ -23,7 +23,7 @@ namespace quatetra
 					if(user.Name=="anonymous")
 					{
 						Response.Write(GetResourceString("MsgPleaseSignInFirst"));
-						Response.Write(WebUtils.Redirect("/"+ConfigurationSettings.AppSettings["ShopFolder"]+"default.aspx"));
+						Response.Write(WebUtils.Redirect("/"+ConfigurationSettings.AppSettings["ShopFolder"]+"Default.aspx"));
 					}
 				}
 

@@ -6,10 +6,8 @@ namespace quatetra.Admin
 	using System.Web.UI.HtmlControls;
 	using System.Data.OleDb;
 	using System.Configuration;
-	using DotNet.Data.OleDb;
 	using FreeTextBoxControls;
 	using quatetra;
-	using CBMD5;
 	using PayPal.Web.Controls;
 
 	/// <summary>

@@ -5,11 +5,9 @@ namespace quatetra.Admin
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 	using System.Data.OleDb;
-	using DotNet.Data.OleDb;
 	using System.Configuration;
 	using FreeTextBoxControls;
 	using quatetra;
-	using CBMD5;
 	using PayPal.Web.Controls;
 
 	/// <summary>

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
 using quatetra;
-using CBMD5;
 
 namespace quatetra.Admin
 {

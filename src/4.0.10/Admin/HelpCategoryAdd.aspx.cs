@@ -3,8 +3,6 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
-using DotNet.Data.OleDb;
-using CBMD5;
 using PayPal.Web.Controls;
 
 namespace quatetra.Admin

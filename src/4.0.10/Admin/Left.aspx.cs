@@ -6,7 +6,6 @@ namespace quatetra.Admin
 	using System.Web.UI.HtmlControls;
 	using System.Data.OleDb;
 	using quatetra;
-	using CBMD5;
     using PayPal.Web.Controls;
 	
 	/// <summary>

@@ -5,9 +5,7 @@ namespace quatetra.Admin
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 	using System.Data.OleDb;
-	using DotNet.Data.OleDb;
 	using quatetra;
-	using CBMD5;
 	using PayPal.Web.Controls;
 
 	/// <summary>

@@ -363,13 +363,13 @@ namespace quatetra.Admin
 		private void btnSave_Click(object sender, System.EventArgs e)
 		{
 			if (txtName.Text == "") 
-				Response.Write (quatetra.Admin.WebUtils.ShowMsg("商品名称必须填写"));
+				Response.Write (quatetra.WebUtils.ShowMsg("商品名称必须填写"));
 			else if (txtUnit.Text == "") 
-				Response.Write (quatetra.Admin.WebUtils.ShowMsg("商品单位必须填写"));
+				Response.Write (quatetra.WebUtils.ShowMsg("商品单位必须填写"));
 			else if (txtMarketPrice.Text == "") 
-				Response.Write (quatetra.Admin.WebUtils.ShowMsg("市场价格必须填写"));
+				Response.Write (quatetra.WebUtils.ShowMsg("市场价格必须填写"));
 			else if (txtMemberPrice.Text == "") 
-				Response.Write (quatetra.Admin.WebUtils.ShowMsg("会员价格必须填写"));
+				Response.Write (quatetra.WebUtils.ShowMsg("会员价格必须填写"));
 			else 
 			{
 				float marketPrice;
@@ -380,7 +380,7 @@ namespace quatetra.Admin
 				}
 				catch
 				{
-					Response.Write (quatetra.Admin.WebUtils.ShowMsg("价格填写不正确"));
+					Response.Write (quatetra.WebUtils.ShowMsg("价格填写不正确"));
 					return;
 				}
 
@@ -391,7 +391,7 @@ namespace quatetra.Admin
 				}
 				catch
 				{
-					Response.Write (quatetra.Admin.WebUtils.ShowMsg("单位重量填写不正确"));
+					Response.Write (quatetra.WebUtils.ShowMsg("单位重量填写不正确"));
 					return;
 				}
 
@@ -402,7 +402,7 @@ namespace quatetra.Admin
 				}
 				catch
 				{
-					Response.Write (quatetra.Admin.WebUtils.ShowMsg("积分填写不正确"));
+					Response.Write (quatetra.WebUtils.ShowMsg("积分填写不正确"));
 					return;
 				}
 
@@ -413,7 +413,7 @@ namespace quatetra.Admin
 				}
 				catch
 				{
-					Response.Write (quatetra.Admin.WebUtils.ShowMsg("库存数量填写不正确"));
+					Response.Write (quatetra.WebUtils.ShowMsg("库存数量填写不正确"));
 					return;
 				}
 
@@ -424,7 +424,7 @@ namespace quatetra.Admin
 				}
 				catch
 				{
-					Response.Write (quatetra.Admin.WebUtils.ShowMsg("库存警告数量填写不正确"));
+					Response.Write (quatetra.WebUtils.ShowMsg("库存警告数量填写不正确"));
 					return;
 				}
 
@@ -435,7 +435,7 @@ namespace quatetra.Admin
 				}
 				catch
 				{
-					Response.Write (quatetra.Admin.WebUtils.ShowMsg("最低购买量填写不正确"));
+					Response.Write (quatetra.WebUtils.ShowMsg("最低购买量填写不正确"));
 					return;
 				}
 
@@ -461,14 +461,14 @@ namespace quatetra.Admin
 				}
 				if (!Selected)
 				{
-					Response.Write(quatetra.Admin.WebUtils.ShowMsg("请至少选择一个分类"));
+					Response.Write(quatetra.WebUtils.ShowMsg("请至少选择一个分类"));
 					return;
 				}
 				cateString = cateString.Remove(cateString.Length - 1, 1);    
 
 				if (cbxFromBigPic.Checked && ! SimplexRegex.IsMatch(txtPicWidth.Text.Trim(),@"^[1-9]*[1-9][0-9]*$"))
 				{
-					Response.Write(quatetra.Admin.WebUtils.ShowMsg("缩略图宽度不正确"));
+					Response.Write(quatetra.WebUtils.ShowMsg("缩略图宽度不正确"));
 					return;
 				}
 
@@ -598,7 +598,7 @@ namespace quatetra.Admin
 						int prodnum = cd.GetProductNum();
 						if(prodnum >= licxDetails.ProductNum)
 						{
-						Response.Write(quatetra.Admin.WebUtils.ShowMsg("您使用的是免费版本，最多只能添加" + licxDetails.ProductNum.ToString() 
+						Response.Write(quatetra.WebUtils.ShowMsg("您使用的是免费版本，最多只能添加" + licxDetails.ProductNum.ToString() 
 							+ "个产品！如需添加更多的产品,请与我们联系！"));
 							return;
 						}

@@ -16,7 +16,6 @@ namespace quatetra
     using System.Data.SqlClient;
     using System.Xml;
 
-    using MeltaRo.Utility;
 
     public class Test : System.Web.UI.Page
     {
@@ -285,7 +284,7 @@ namespace quatetra
         {
             System.Data.DataTable dt = new System.Data.DataTable();
 
-            MeltaRo.Utility.ProductFieldDB FieldValues = new MeltaRo.Utility.ProductFieldDB();
+            ProductFieldDB FieldValues = new ProductFieldDB();
 
             string[] FValues = strFieldValues.Split(',');
 

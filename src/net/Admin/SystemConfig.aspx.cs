@@ -199,7 +199,7 @@ namespace quatetra.Admin
 		
 		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
-			Response.Redirect("main.aspx");
+			Response.Redirect("Main.aspx");
 		}
 
 		private void btnSave_Click(object sender, System.EventArgs e)

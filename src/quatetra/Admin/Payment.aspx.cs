@@ -6,8 +6,6 @@ namespace quatetra.Admin
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 
-	using quatetra.Entity;
-	using quatetra.BLL;
 
 	public class Payment : System.Web.UI.Page
 	{

@@ -6,8 +6,6 @@ namespace quatetra.Admin
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 
-	using quatetra.Entity;
-	using quatetra.BLL;
 
 	public class Poll : System.Web.UI.Page
 	{

@@ -1,0 +1,47 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Web;
+
+namespace quatetra
+{
+	/// <summary>
+	/// 登录验证码：生成随机码，写入 LoginCode Cookie，并输出验证码图片。
+	/// </summary>
+	public class CheckCode : System.Web.UI.Page
+	{
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			string code = new Random().Next(1000, 10000).ToString();
+			Response.Cookies.Add(new HttpCookie("LoginCode", code));
+
+			Bitmap image = new Bitmap(50, 20);
+			Graphics g = Graphics.FromImage(image);
+			g.Clear(Color.White);
+			g.DrawString(code, new Font("Arial", 11, FontStyle.Bold), Brushes.DarkBlue, 2, 1);
+			MemoryStream ms = new MemoryStream();
+			image.Save(ms, ImageFormat.Gif);
+			g.Dispose();
+			image.Dispose();
+
+			Response.ClearContent();
+			Response.ContentType = "image/gif";
+			Response.BinaryWrite(ms.ToArray());
+			Response.End();
+		}
+
+		#region Web 窗体设计器生成的代码
+		override protected void OnInit(EventArgs e)
+		{
+			InitializeComponent();
+			base.OnInit(e);
+		}
+
+		private void InitializeComponent()
+		{
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace quatetra.Tests
+{
+	[Collection("site")]
+	public class ShellTests
+	{
+		private readonly SiteFixture site;
+		public ShellTests(SiteFixture site) { this.site = site; }
+
+		[Fact]
+		public void HomePageShowsTheSiteNameFromConfig()
+		{
+			site.Sql("UPDATE Config SET SiteName='Quatetra Test Shop' WHERE ConfigID=1");
+			Page home = site.NewBrowser().Get("Default.aspx");
+			Assert.Equal(200, home.Status);
+			Assert.Contains("Quatetra Test Shop", home.Html);
+		}
+
+		[Fact]
+		public void LoginWithTheSeededAdminOpensTheShopAsThatMember()
+		{
+			Browser b = site.NewBrowser();
+			Page after = b.Login("admin", "admin");
+			Assert.EndsWith("/Default.aspx", after.Url);
+			Assert.Contains("订单列表", b.Get("Admin/Left.aspx").Html);
+		}
+
+		[Fact]
+		public void LoginWithAWrongPasswordIsRefused()
+		{
+			Browser b = site.NewBrowser();
+			Page after = b.Login("admin", "wrong");
+			Assert.Contains("用户名或密码错误", after.Html);
+			Assert.NotEqual(200, b.Get("Admin/Left.aspx").Status);
+		}
+
+		[Fact]
+		public void LoginWithTheCaptchaOnNeedsTheCodeOfTheCookie()
+		{
+			site.Sql("UPDATE Config SET Settings='1|||1' WHERE ConfigID=1");
+			try
+			{
+				Browser b = site.NewBrowser();
+				b.Get("CheckCode.aspx");
+				string code = b.Cookies.GetCookies(new System.Uri(site.BaseUrl))["LoginCode"].Value;
+				var f = new Dictionary<string, string> { { "memberName", "admin" }, { "memberPass", "admin" }, { "keepLogin", "0" }, { "logincode", "0" } };
+				b.Post("Login.aspx", f);
+				Assert.NotEqual(200, b.Get("Admin/Left.aspx").Status);
+				f["logincode"] = code;
+				Assert.EndsWith("/Default.aspx", b.Post("Login.aspx", f).Url);
+				Assert.Equal(200, b.Get("Admin/Left.aspx").Status);
+			}
+			finally { site.Sql("UPDATE Config SET Settings='1|||0' WHERE ConfigID=1"); }
+		}
+
+		[Fact]
+		public void LogoutEndsTheSessionAndTheAdminOneReturnsToTheBackOffice()
+		{
+			Browser b = site.Admin();
+			Page after = b.Get("Logout.aspx?type=x");
+			Assert.EndsWith("/Admin/Default.aspx", after.Url);
+			Assert.NotEqual(200, b.Get("Admin/Left.aspx").Status);
+		}
+
+		[Fact]
+		public void BackOfficeShowsTheMenuByPowerAndTheNewOrdersAndMembers()
+		{
+			site.Sql("INSERT INTO Orders (OrderID,MemberID,OrderNo,TotalPrice) VALUES (901,1,'SHELL901',12.5)");
+			Browser b = site.Admin();
+			Assert.Contains("Left.aspx", b.Get("Admin/Default.aspx").Html);
+			Page main = b.Get("Admin/Main.aspx");
+			Assert.Contains("SHELL901", main.Html);
+			Assert.Contains("anonymous", main.Html);
+			site.Sql("UPDATE Admin SET Power='OrderManage|' WHERE AdminID=1");
+			try
+			{
+				string left = b.Get("Admin/Left.aspx").Html;
+				Assert.Contains("OrderList.aspx", left);
+				Assert.DoesNotContain("SystemConfig.aspx", left);
+			}
+			finally { site.Sql("UPDATE Admin SET Power='" + AllPowers + "' WHERE AdminID=1"); }
+		}
+
+		public const string AllPowers = "OrderManage|OrderNumberRule|OrderReview|ProductField|ProductCategory|ProductManage|ProductAdd|Manager|MemberManage|MemberGroup|AdvancePayment|Currency|Payment|Shipping|ShippingArea|ShippingPrice|Bulletin|HelpCategory|Help|ArticleCategory|Article|SystemConfig|SystemBackup|Template|UploadFile|Cache|Link|AD|Publication|ProductReview|GuestReview|Email|Poll|VisitStat|SaleStat|IP|";
+	}
+}
