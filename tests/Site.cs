@@ -57,6 +57,21 @@ namespace quatetra.Tests
 
 		public Browser NewBrowser() { return new Browser(BaseUrl); }
 
+		private SmtpSink mail;
+		// The SMTP listener, started on first use; Config's SmtpServer then points at it.
+		public SmtpSink Mail
+		{
+			get
+			{
+				if (mail == null)
+				{
+					mail = new SmtpSink();
+					Sql("UPDATE Config SET SmtpServer='127.0.0.1', SmtpMailbox='shop@example.com' WHERE ConfigID=1");
+				}
+				return mail;
+			}
+		}
+
 		// A browser logged in as the seeded administrator.
 		public Browser Admin()
 		{
@@ -85,6 +100,50 @@ namespace quatetra.Tests
 			Process.Start("kill", "-TERM -- -" + process.Id).WaitForExit();
 			process.WaitForExit(10000);
 			try { Directory.Delete(SiteDir, true); } catch (IOException) { }
+		}
+	}
+
+	// A small SMTP listener on 127.0.0.1:25 (the port System.Web.Mail uses): keeps every message it is sent.
+	public class SmtpSink
+	{
+		public readonly List<string> Messages = new List<string>();
+		private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 25);
+
+		public SmtpSink()
+		{
+			listener.Start();
+			new System.Threading.Thread(Accept) { IsBackground = true }.Start();
+		}
+
+		private void Accept()
+		{
+			while (true)
+			{
+				using (TcpClient c = listener.AcceptTcpClient())
+				using (StreamReader r = new StreamReader(c.GetStream()))
+				using (StreamWriter w = new StreamWriter(c.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+				{
+					w.WriteLine("220 sink");
+					string line, auth = null;
+					while ((line = r.ReadLine()) != null)
+					{
+						string cmd = line.ToUpper();
+						if (auth != null) { w.WriteLine(auth == "LOGIN" ? "334 UGFzc3dvcmQ6" : "235 ok"); auth = auth == "LOGIN" ? "PASS" : null; }
+						else if (cmd.StartsWith("AUTH LOGIN")) { w.WriteLine("334 VXNlcm5hbWU6"); auth = "LOGIN"; }
+						else if (cmd.StartsWith("AUTH")) w.WriteLine("235 ok");
+						else if (cmd.StartsWith("DATA"))
+						{
+							w.WriteLine("354 go");
+							StringBuilder m = new StringBuilder();
+							while ((line = r.ReadLine()) != null && line != ".") m.AppendLine(line);
+							lock (Messages) Messages.Add(m.ToString());
+							w.WriteLine("250 ok");
+						}
+						else if (cmd.StartsWith("QUIT")) { w.WriteLine("221 bye"); break; }
+						else w.WriteLine("250 ok");
+					}
+				}
+			}
 		}
 	}
 
@@ -128,6 +187,35 @@ namespace quatetra.Tests
 			if (changes != null) foreach (KeyValuePair<string, string> c in changes) fields[c.Key] = c.Value;
 			if (button != null) fields[button] = "x";
 			return Post(page.Url, fields);
+		}
+
+		// Posts the form back as multipart/form-data, as a form with file inputs does: its fields, the changes, the button,
+		// then every file input of the page in page order with the (file name, content) given for its name, or empty.
+		// A value of several lines is sent once per line (the options picked in a multi-select list).
+		public Page PostBackFiles(Page page, IDictionary<string, string> changes, string button, IDictionary<string, Tuple<string, byte[]>> files)
+		{
+			Dictionary<string, string> fields = FormFields(page.Html);
+			if (changes != null) foreach (KeyValuePair<string, string> c in changes) fields[c.Key] = c.Value;
+			if (button != null) fields[button] = "x";
+			string boundary = "----quatetra" + Guid.NewGuid().ToString("N");
+			MemoryStream body = new MemoryStream();
+			Action<string> write = s => { byte[] b = Encoding.UTF8.GetBytes(s); body.Write(b, 0, b.Length); };
+			foreach (KeyValuePair<string, string> f in fields)
+				foreach (string v in f.Value.Split('\n'))
+					write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + v + "\r\n");
+			foreach (Match m in Regex.Matches(page.Html, @"<input\b[^>]*>", RegexOptions.IgnoreCase))
+			{
+				string name = Attr(m.Value, "name");
+				Tuple<string, byte[]> file;
+				if (name == null || (Attr(m.Value, "type") ?? "").ToLower() != "file") continue;
+				if (files == null || !files.TryGetValue(name, out file)) file = Tuple.Create("", new byte[0]);
+				write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + name + "\"; filename=\"" + file.Item1
+					+ "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+				body.Write(file.Item2, 0, file.Item2.Length);
+				write("\r\n");
+			}
+			write("--" + boundary + "--\r\n");
+			return Send((HttpWebRequest)WebRequest.Create(page.Url), body.ToArray(), "multipart/form-data; boundary=" + boundary);
 		}
 
 		// Posts back as a LinkButton or AutoPostBack control does through __doPostBack.

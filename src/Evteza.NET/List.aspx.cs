@@ -328,7 +328,7 @@ namespace quatetra
 			try
 			{
 				//存放图片的目录的虚拟路径
-				string newpic="upload/";
+				string newpic="Upload/";
 				//建立图片实例
 				System.Drawing.Image image=System.Drawing.Image.FromFile(Server.MapPath(newpic)+pic);
 

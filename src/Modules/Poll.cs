@@ -45,7 +45,7 @@ namespace quatetra.Modules
 			System.Data.OleDb.OleDbDataReader pollDB_DR = pollDB.GetPolls(1);
 			while(pollDB_DR.Read())
 			{
-				mark+="<form action='pollView.aspx?pollID="+pollDB_DR[0].ToString()+"' method=post target=\"poll\" onsubmit=\"window.open('','poll','resizable=yes,scrollbars=yes,width=500,height=400')\"><table width=100%><tr><td>";
+				mark+="<form action='PollView.aspx?pollID="+pollDB_DR[0].ToString()+"' method=post target=\"poll\" onsubmit=\"window.open('','poll','resizable=yes,scrollbars=yes,width=500,height=400')\"><table width=100%><tr><td>";
 				mark+="<b>"+HttpUtility.HtmlEncode(pollDB_DR[1].ToString())+"</b><br><br>";
 				string[] items=pollDB_DR[2].ToString().Split(Convert.ToChar(13));
 				if(pollDB_DR[4].ToString() == "0"){

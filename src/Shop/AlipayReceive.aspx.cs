@@ -35,7 +35,7 @@ namespace quatetra
 				XML="Error";
 
 				//建立请求
-				string veryfy_path="http://notify.alipay.com/trade/notify_query.do?";
+				string veryfy_path=System.Configuration.ConfigurationSettings.AppSettings["AlipayNotifyUrl"]??"http://notify.alipay.com/trade/notify_query.do?";
 				
 				//发送请求
 				string veryfy_result ;
@@ -43,9 +43,10 @@ namespace quatetra
 				string partner ="填写您的支付宝帐号";
 
 				veryfy_path = veryfy_path+"msg_id="+mid+"&email="+partner+"&order_no="+order_no;
-				System.Net.WebResponse Myres= System.Net.WebRequest.Create(new System.Uri(veryfy_path)).GetResponse();
+				System.Net.WebResponse Myres= System.Net.WebRequest.Create(new System.Uri(Request.Url,veryfy_path)).GetResponse();
 				System.IO.StreamReader MyReader=new System.IO.StreamReader(Myres.GetResponseStream());
 				veryfy_result = MyReader.ReadToEnd();
+				MyReader.Close();
 
 				if (pa_action == "test")
 				{

@@ -150,7 +150,7 @@ namespace quatetra
 				{ 												
 					PollDetails poll = pollDB.GetPollDetails(int.Parse(Request.QueryString["pollID"]));	
 					str += "<table width=100%><tr><td>";			
-					str += "<form action='pollView.aspx?pollID="+Request.QueryString["pollID"]+"' method=post><b>"+poll.Title.ToString()+"</b><br><br>";
+					str += "<form action='PollView.aspx?pollID="+Request.QueryString["pollID"]+"' method=post><b>"+poll.Title.ToString()+"</b><br><br>";
 					string[] its = poll.Items.ToString().Split('\r');
 					//单选项
 					if (!poll.Multiple)

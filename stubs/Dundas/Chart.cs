@@ -39,19 +39,23 @@ namespace Dundas.Charting.WebControl
 
 	public class ChartArea
 	{
+		public string Name { get; set; }
 		public Axis AxisX = new Axis();
 		public Axis AxisX2 = new Axis();
 	}
 
-	public class ChartAreaCollection
+	public class ChartAreaCollection : ArrayList
 	{
-		private Hashtable areas = new Hashtable();
 		public ChartArea this[string name]
 		{
 			get
 			{
-				if (areas[name] == null) areas[name] = new ChartArea();
-				return (ChartArea)areas[name];
+				foreach (ChartArea a in this)
+					if (a.Name == name) return a;
+				ChartArea added = new ChartArea();
+				added.Name = name;
+				Add(added);
+				return added;
 			}
 		}
 	}
@@ -75,7 +79,7 @@ namespace Dundas.Charting.WebControl
 
 	public class Series
 	{
-		public string Name;
+		public string Name { get; set; }
 		public string ChartType = "Column";
 		public int BorderWidth = 1;
 		public int ShadowOffset;
@@ -105,8 +109,14 @@ namespace Dundas.Charting.WebControl
 	public class Chart : System.Web.UI.WebControls.WebControl
 	{
 		public Legend Legend = new Legend();
-		public ChartAreaCollection ChartAreas = new ChartAreaCollection();
-		public SeriesCollection Series = new SeriesCollection();
+		private ChartAreaCollection chartAreas = new ChartAreaCollection();
+		private SeriesCollection series = new SeriesCollection();
+
+		// Declared in the view as <ChartAreas> and <Series> inner collections, as the real control is.
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		public ChartAreaCollection ChartAreas { get { return chartAreas; } }
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		public SeriesCollection Series { get { return series; } }
 
 		protected override void Render(HtmlTextWriter writer)
 		{

@@ -75,7 +75,7 @@ namespace PayPal.Web.Controls
 
 	public class UploadCompleteCartButton : WebControl, IPostBackEventHandler
 	{
-		public string BusinessEmail = "";
+		public string BusinessEmail { get { return (string)ViewState["BusinessEmail"] ?? ""; } set { ViewState["BusinessEmail"] = value; } }
 		public string Custom = "";
 		public string ReturnUrl = "";
 		public string CancelPurchaseUrl = "";

@@ -13,19 +13,19 @@
 <% if (IsPowerIncluded("ProductCategory")) { %><a href="Category.aspx" target="main">商品分类</a><br><% } %>
 <% if (IsPowerIncluded("ProductCategory")) { %><a href="CategoryAdd.aspx" target="main">添加分类</a><br><% } %>
 <% if (IsPowerIncluded("ProductReview")) { %><a href="Review.aspx?type=product" target="main">商品评论</a><br><% } %>
-<% if (IsPowerIncluded("GuestReview")) { %><a href="Review.aspx" target="main">留言板</a><br><% } %>
+<% if (IsPowerIncluded("GuestReview")) { %><a href="Review.aspx?type=guest" target="main">留言板</a><br><% } %>
 <h4>会员管理</h4>
 <% if (IsPowerIncluded("MemberManage")) { %><a href="Member.aspx" target="main">会员列表</a><br><% } %>
 <% if (IsPowerIncluded("MemberManage")) { %><a href="MemberAdd.aspx" target="main">添加会员</a><br><% } %>
 <% if (IsPowerIncluded("MemberGroup")) { %><a href="MemberGroup.aspx" target="main">会员组</a><br><% } %>
 <% if (IsPowerIncluded("AdvancePayment")) { %><a href="AdvancePayment.aspx" target="main">预付款</a><br><% } %>
-<% if (IsPowerIncluded("Manager")) { %><a href="Manager.aspx" target="main">管理员</a><br><% } %>
+<% if (IsPowerIncluded("Manager")) { %><a href="Manager.aspx?Action=Manage" target="main">管理员</a><br><% } %>
 <h4>商店设置</h4>
-<% if (IsPowerIncluded("Payment")) { %><a href="Payment.aspx" target="main">支付方式</a><br><% } %>
-<% if (IsPowerIncluded("Shipping")) { %><a href="Shipping.aspx" target="main">配送方式</a><br><% } %>
-<% if (IsPowerIncluded("ShippingArea")) { %><a href="ShippingArea.aspx" target="main">配送地区</a><br><% } %>
+<% if (IsPowerIncluded("Payment")) { %><a href="Payment.aspx?Action=Manage" target="main">支付方式</a><br><% } %>
+<% if (IsPowerIncluded("Shipping")) { %><a href="Shipping.aspx?Action=Manage" target="main">配送方式</a><br><% } %>
+<% if (IsPowerIncluded("ShippingArea")) { %><a href="ShippingArea.aspx?Action=Manage" target="main">配送地区</a><br><% } %>
 <% if (IsPowerIncluded("ShippingPrice")) { %><a href="ShippingPrice.aspx" target="main">地区运费</a><br><% } %>
-<% if (IsPowerIncluded("Currency")) { %><a href="Currency.aspx" target="main">货币</a><br><% } %>
+<% if (IsPowerIncluded("Currency")) { %><a href="Currency.aspx?Action=Manage" target="main">货币</a><br><% } %>
 <h4>内容管理</h4>
 <% if (IsPowerIncluded("Bulletin")) { %><a href="Bulletin.aspx" target="main">公告</a><br><% } %>
 <% if (IsPowerIncluded("ArticleCategory")) { %><a href="ArticleCategory.aspx" target="main">文章分类</a><br><% } %>
@@ -34,7 +34,7 @@
 <% if (IsPowerIncluded("Help")) { %><a href="Help.aspx" target="main">帮助</a><br><% } %>
 <% if (IsPowerIncluded("Publication")) { %><a href="Publication.aspx" target="main">电子杂志</a><br><% } %>
 <a href="News.aspx" target="main">新闻</a><br>
-<a href="NewsCategory.aspx" target="main">新闻分类</a><br>
+<a href="NewsCategory.aspx?Action=Manage" target="main">新闻分类</a><br>
 <a href="CompanyInfo.aspx" target="main">公司信息</a><br>
 <a href="CompanyInfoCat.aspx" target="main">公司信息分类</a><br>
 <% if (IsPowerIncluded("Link")) { %><a href="Link.aspx" target="main">友情链接</a><br><% } %>
@@ -44,11 +44,11 @@
 <h4>软件下载</h4>
 <a href="Software.aspx" target="main">软件列表</a><br>
 <a href="SoftwareAdd.aspx" target="main">添加软件</a><br>
-<a href="SoftwareCategory.aspx" target="main">软件分类</a><br>
+<a href="SoftwareCategory.aspx?Action=Manage" target="main">软件分类</a><br>
 <a href="SoftwareConfig.aspx" target="main">下载设置</a><br>
 <h4>系统</h4>
 <% if (IsPowerIncluded("SystemConfig")) { %><a href="SystemConfig.aspx" target="main">系统设置</a><br><% } %>
-<% if (IsPowerIncluded("Template")) { %><a href="Template.aspx" target="main">模板</a><br><% } %>
+<% if (IsPowerIncluded("Template")) { %><a href="Template.aspx?Action=Manage" target="main">模板</a><br><% } %>
 <% if (IsPowerIncluded("Cache")) { %><a href="CacheViewer.aspx" target="main">缓存</a><br><% } %>
 <% if (IsPowerIncluded("SystemBackup")) { %><a href="SystemBackup.aspx" target="main">数据备份</a><br><% } %>
 <% if (IsPowerIncluded("VisitStat")) { %><a href="VisitStatManage.aspx" target="main">流量统计设置</a><br><% } %>

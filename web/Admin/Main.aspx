@@ -29,6 +29,6 @@
 <h4>留言</h4>
 <a href="Review.aspx?type=product">商品评论</a> <%= GetCount(1) %><br>
 <a href="OrderReview.aspx">订单留言</a> <%= GetCount(2) %><br>
-<a href="Review.aspx">留言板</a> <%= GetCount(3) %>
+<a href="Review.aspx?type=guest">留言板</a> <%= GetCount(3) %>
 </form>
 </body></html>

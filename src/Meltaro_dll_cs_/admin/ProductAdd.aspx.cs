@@ -99,7 +99,7 @@ namespace quatetra.Admin
 					cbxNeedAlert.Checked = (product.MiniNum == -1 ? 0 : 1) == 1;
 					txtStorage.Text = product.Storage.ToString();
 					txtMininum.Text = product.MiniNum == -1 ? "0" : product.MiniNum.ToString();
-					cbxIsCard.Checked = ! product.IsVirtual;
+					cbxIsCard.Checked = product.IsVirtual;
 					cbxForSale.Checked = product.IsForSale;
 					cbxCommend.Checked = product.IsCommend;
 					cbxSpecialOffer.Checked = product.IsSpecialOffer;
@@ -354,6 +354,7 @@ namespace quatetra.Admin
 			this.dgRelatedImgs.DeleteCommand += new System.Web.UI.WebControls.DataGridCommandEventHandler(this.dgRelatedImgs_DeleteCommand);
 			this.btnAbout.Click += new System.EventHandler(this.btnAbout_Click);
 			this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
 			this.Load += new System.EventHandler(this.Page_Load);
 
 		}
@@ -623,7 +624,7 @@ namespace quatetra.Admin
 				{
 					string AllRelatedImgs = tm;
 					if (product.RelatedImgs.Length > 0)
-						AllRelatedImgs = product.RelatedImgs + "," + tm;
+						AllRelatedImgs = product.RelatedImgs + (tm.Length > 0 ? "," + tm : "");
 					cd.UpdateProduct(int.Parse(Request.QueryString["ProductID"].Trim()), cateString,txtName.Text.Trim(),
 						txtProductNo.Text.Trim(),txtBrand.Text.Trim(),customProperties,
 						txtShortDesc.Text.Trim(),

@@ -187,7 +187,7 @@ namespace quatetra.Admin
 				}
 				else
 				{
-					oProduct.AddProductCustomField(productID,txtNewFieldName.Text.Trim(),cbxMultiple.Checked,cbxCountable.Checked,1,int.Parse(txtShopProductID.Text.Trim()));
+					int newFieldID=oProduct.AddProductCustomField(productID,txtNewFieldName.Text.Trim(),cbxMultiple.Checked,cbxCountable.Checked,1,int.Parse(txtShopProductID.Text.Trim()));
 					
 					foreach(ListItem li in cblItems.Items)
 					{
@@ -195,7 +195,7 @@ namespace quatetra.Admin
 						{
 							string[] itemDetails = li.Value.Split(',');
 							
-							oProduct.AddCustomFieldItem(int.Parse(txtShopProductID.Text.Trim()),productID,int.Parse(ddlCustomFieldNames.SelectedValue.Trim()),itemDetails[0],decimal.Parse(itemDetails[1].Trim()),this.cbxSelected.Checked);
+							oProduct.AddCustomFieldItem(int.Parse(txtShopProductID.Text.Trim()),productID,newFieldID,itemDetails[0],decimal.Parse(itemDetails[1].Trim()),this.cbxSelected.Checked);
 						}
 					}
 				}

@@ -55,7 +55,7 @@ namespace quatetra
 					order = orderDB.GetOrderDetails(orderID);
 					try
 					{
-						if (ConfigurationSettings.AppSettings["OrderByMember"].ToString()=="1" && order.MemberID != WebUtils.CurrentUser.MemberID)
+						if (ConfigurationSettings.AppSettings["OrderByMember"].ToString()=="1" && (WebUtils.CurrentUser==null || order.MemberID != WebUtils.CurrentUser.MemberID))
 						{
 							Response.Write(WebUtils.ShowMsg(GetResourceString("MsgPleaseSignInFirst")));
 							Response.Write(WebUtils.CloseWindow());

@@ -45,7 +45,7 @@ namespace quatetra
 			HttpWebRequest req;
 
 			string strResponse, strPost;
-			req = (HttpWebRequest)WebRequest.Create("https://www.paypal.com/cgi-bin/webscr");
+			req = (HttpWebRequest)WebRequest.Create(new Uri(Request.Url,System.Configuration.ConfigurationSettings.AppSettings["PayPalUrl"]??"https://www.paypal.com/cgi-bin/webscr"));
 			req.Method = "POST";
 			req.ContentType="application/x-www-form-urlencoded";
 

@@ -1,0 +1,1 @@
+<%@ Application Inherits="quatetra.Global" %>

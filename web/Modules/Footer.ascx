@@ -1,0 +1,5 @@
+<%@ Control language="c#" AutoEventWireup="false" Inherits="quatetra.Modules.Footer" %>
+<div align="center">
+<%= config.CompanyName %> <%= config.Address %> <%= config.Phone %> <a href="mailto:<%= config.Email %>"><%= config.Email %></a><br>
+<%= config.Copyright %>
+</div>

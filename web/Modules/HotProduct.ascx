@@ -1,0 +1,11 @@
+<%@ Control language="c#" AutoEventWireup="false" Inherits="quatetra.Modules.HotProduct" %>
+<%= GetTitlePic("", "热卖商品") %>
+<% BindHotProductList(config.HotProductSizeInIndex); %>
+<asp:DataList id="dlHotProducts" runat="server" RepeatColumns="4" Width="100%">
+  <ItemTemplate>
+    <a href='ShoppingCart.aspx?pid=<%# DataBinder.Eval(Container.DataItem, "ProductID") %>'><%# DataBinder.Eval(Container.DataItem, "Name") %></a><br>
+    市场价：<%# GetCurrency() %><%# DataBinder.Eval(Container.DataItem, "MarketPrice", "{0:f2}") %><br>
+    会员价：<%# GetCurrency() %><%# DataBinder.Eval(Container.DataItem, "MemberPrice", "{0:f2}") %><br>
+    <%# GetAliPayButton(DataBinder.Eval(Container.DataItem, "ProductID").ToString()) %>
+  </ItemTemplate>
+</asp:DataList>
