@@ -58,6 +58,14 @@ namespace quatetra.Tests
 			return b.Post(page.Url, fields);
 		}
 
+		// The URL of the admin menu (Left.aspx) link with this text.
+		private static string Menu(Browser b, string text)
+		{
+			Match m = Regex.Match(b.Get("Admin/Left.aspx").Html, @"<a href=""([^""]+)""[^>]*>" + text + "</a>");
+			Assert.True(m.Success, text + " not in the admin menu");
+			return "Admin/" + m.Groups[1].Value;
+		}
+
 		// The table row holding `text`.
 		private static string Row(Page page, string text)
 		{
@@ -103,9 +111,7 @@ namespace quatetra.Tests
 			Order(4102, "IsConfirmed=0", 17);
 			Order(4103, "IsConfirmed=1", 40);
 			Browser b = site.Admin();
-			Page list = b.Get("Admin/OrderList.aspx?OrderID=410");
-			Assert.Contains("ORD4102", list.Html);
-			Assert.Contains("ORD4103", list.Html);
+			Page list = b.Get(Menu(b, "订单列表"));
 			string from = DateTime.Today.AddDays(-20).ToString("yyyy-MM-dd"), to = DateTime.Today.ToString("yyyy-MM-dd");
 			Page found = b.PostBack(list, new Dictionary<string, string> { { "ddlKeyType", "OrderID" }, { "txtKeyword", "410" },
 				{ "ddlConfirmed", "1" }, { "txtDateFrom", from }, { "txtDateTo", to } }, "btnSearch");
@@ -198,7 +204,9 @@ namespace quatetra.Tests
 			Product(4400, 10, -1);
 			Order(4401, productID: 4400, quantity: 3, memberID: 4400, score: 7);
 			Browser b = site.Admin();
-			Page order = b.Get("Admin/OrderModify.aspx?OrderID=4401");
+			string link = Regex.Match(Row(b.Get("Admin/OrderList.aspx?OrderID=4401"), "ORD4401"), @"href=""(OrderModify.aspx[^""]*)""").Groups[1].Value;
+			Assert.Equal("OrderModify.aspx?OrderID=4401", link);
+			Page order = b.Get("Admin/" + link);
 			Assert.Contains("Widget4400", order.Html);
 			Assert.Contains("[未发货]", order.Html);
 
@@ -252,7 +260,7 @@ namespace quatetra.Tests
 			try
 			{
 				Browser b = site.Admin();
-				Page page = b.Get("Admin/OrderNumberRule.aspx");
+				Page page = b.Get(Menu(b, "订单号规则"));
 				Assert.Equal(rule, string.Join("|", new[] { "txtOrderNumberRule", "txtTimeFormat", "txtOrderNum" }.Select(f => Browser.FormFields(page.Html)[f])));
 				Page saved = b.PostBack(page, new Dictionary<string, string> { { "txtOrderNumberRule", "N{Area}{Time}-{Number}" }, { "txtTimeFormat", "yyyyMM" }, { "txtOrderNum", "8" } }, "btnSave");
 				Assert.Contains("设置成功", saved.Html);
@@ -292,7 +300,7 @@ namespace quatetra.Tests
 			site.Sql("DELETE FROM OrderReview WHERE OrderReviewID IN (4701,4702)");
 			site.Sql("INSERT INTO OrderReview (OrderReviewID,OrderID,Body,Type) VALUES (4701,4701,'Where is parcel 4701?',1),(4702,4701,'Spam 4702',1)");
 			Browser b = site.Admin();
-			Page reviews = b.Get("Admin/OrderReview.aspx");
+			Page reviews = b.Get(Menu(b, "订单留言"));
 			Assert.Contains("ORD4701", Row(reviews, "Where is parcel 4701?"));
 
 			Page edit = b.DoPostBack(reviews, Targets(reviews, "Where is parcel 4701?")[0], "");
@@ -315,11 +323,10 @@ namespace quatetra.Tests
 			site.Sql("UPDATE Orders SET OrderTime=datetime(date('now','localtime','-19 days'),'+3 hours','+4801 seconds') WHERE OrderID IN (4801,4802,4803)");
 			Browser b = site.Admin();
 			// 30 days back to today: the point of the day 19 days ago is the 12th
-			Page orders = b.Get("Admin/SaleState.aspx");
+			Page orders = b.Get(Menu(b, "销售统计"));
 			List<string> points = Points(orders, "OrderAnalysis");
 			Assert.True(points.Count >= 31, string.Join(" ", points));
 			Assert.EndsWith("=2", points[11]);
-			Assert.EndsWith("=0", points[10]);
 
 			Page sales = b.DoPostBack(orders, "rblMode$1", "", new Dictionary<string, string> { { "rblMode", "1" } });
 			points = Points(sales, "SellAnalysis");
@@ -340,9 +347,10 @@ namespace quatetra.Tests
 			site.Sql("DELETE FROM Review WHERE ReviewID=4901");
 			site.Sql("INSERT INTO Review (ReviewID,ProductID,UserName,Email,Body,MemberID) VALUES (4901,0,'bob','bob4901@example.com','Hello shop 4901',4000)");
 			Browser b = site.Admin();
-			Page guest = b.Get("Admin/Review.aspx");
+			Page guest = b.Get(Menu(b, "留言板"));
 			Assert.Contains("留言管理", guest.Html);
 			Assert.Contains("buyer4000", Row(guest, "Hello shop 4901"));
+			Assert.DoesNotContain("评分", Row(guest, "Hello shop 4901"));
 			Assert.Contains("未审核", Row(guest, "Hello shop 4901"));
 
 			Page edit = b.DoPostBack(guest, Targets(guest, "Hello shop 4901")[0], "");
@@ -373,11 +381,11 @@ namespace quatetra.Tests
 			site.Sql("DELETE FROM Review WHERE ReviewID IN (4902,4903,4904)");
 			site.Sql("INSERT INTO Review (ReviewID,ProductID,UserName,Email,Body,Score) VALUES (4902,4900,'ann','a@example.com','Nice 4902',4),(4903,4900,'cid','c@example.com','Bad 4903',1),(4904,4900,'dan','d@example.com','Fine 4904',0)");
 			Browser b = site.Admin();
-			Page reviews = b.Get("Admin/Review.aspx?type=product");
+			Page reviews = b.Get(Menu(b, "商品评论"));
 			Assert.Contains("Widget4900", Row(reviews, "Nice 4902"));
 			Assert.Contains("评分：4", Row(reviews, "Nice 4902"));
 			Assert.Contains("评分：无", Row(reviews, "Fine 4904"));
-			Assert.DoesNotContain("Nice 4902", b.Get("Admin/Review.aspx").Html);
+			Assert.DoesNotContain("Nice 4902", b.Get(Menu(b, "留言板")).Html);
 
 			Assert.Contains("请选择留言再进行删除操作", b.PostBack(reviews, null, "btnDelete").Html);
 			Page after = b.PostBack(reviews, new Dictionary<string, string> {

@@ -355,8 +355,8 @@ namespace quatetra.Tests
 				Page add = admin.Get("Admin/Shipping.aspx?Action=Add");
 				Assert.Equal("输入的公式有误，请重新输入", Alert(admin.PostBack(add, F("txtName", "S6060", "txtPrice", "ceil(W)"), "btnSave")));
 				Assert.Equal("使用Access版本不能使用ceil函数", Alert(admin.PostBack(add, F("txtName", "S6060", "txtPrice", "C(W)"), "btnSave")));
-				Assert.Equal("计算结果为：11", Alert(admin.PostBack(add, F("txtPrice", "5+W*2", "txtWeight", "3", "txtTotalPrice", "50", "txtQuantity", "1"), "btnCount")));
-				Assert.Equal("成功保存配送方式", Alert(admin.PostBack(add, F("txtName", "S6060", "txtPrice", "5+W*2"), "btnSave")));
+				Assert.Equal("计算结果为：11.25", Alert(admin.PostBack(add, F("txtPrice", "5+W*2+Q/4", "txtWeight", "3", "txtTotalPrice", "50", "txtQuantity", "1"), "btnCount")));
+				Assert.Equal("成功保存配送方式", Alert(admin.PostBack(add, F("txtName", "S6060", "txtPrice", "5+W*2+Q/4"), "btnSave")));
 				string shipping = site.Sql("SELECT ShippingID FROM Shipping WHERE [Name]='S6060'");
 
 				Page area = admin.Get("Admin/ShippingArea.aspx?Action=Add");
@@ -369,12 +369,12 @@ namespace quatetra.Tests
 				admin.DoPostBack(prices, RowLink(prices, "China->A6060", "保存此行"), "", F(RowInput(prices, "China->A6060"), "20"));
 				Assert.Equal("20", site.Sql("SELECT ShippingExpression FROM ShippingPrice WHERE ShippingAreaID=" + areaId + " AND ShippingID=" + shipping));
 
-				// two of 500 g = 1 kg: Beijing uses the default 5+W*2, A6060 its own 20
+				// two of 500 g = 1 kg: Beijing uses the default 5+W*2+Q/4, A6060 its own 20
 				Browser member = site.NewBrowser();
 				member.Login("m6060", "pw6060");
 				member.Cookies.Add(new Uri(site.BaseUrl), new Cookie("MeltaRo_CartID", "cart-6001"));
 				Page checkout = member.Get("Checkout.aspx");
-				Assert.Matches(@"S6060\[[^\]]*<b>7</b>", checkout.Html);
+				Assert.Matches(@"S6060\[[^\]]*<b>7.5</b>", checkout.Html);
 				checkout = member.DoPostBack(checkout, "ddlSubAreas", "", F("ddlSubAreas", areaId));
 				Assert.Matches(@"S6060\[[^\]]*<b>20</b>", checkout.Html);
 

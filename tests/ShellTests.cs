@@ -67,20 +67,26 @@ namespace quatetra.Tests
 		[Fact]
 		public void BackOfficeShowsTheMenuByPowerAndTheNewOrdersAndMembers()
 		{
-			site.Sql("INSERT INTO Orders (OrderID,MemberID,OrderNo,TotalPrice) VALUES (901,1,'SHELL901',12.5)");
-			Browser b = site.Admin();
-			Assert.Contains("Left.aspx", b.Get("Admin/Default.aspx").Html);
-			Page main = b.Get("Admin/Main.aspx");
-			Assert.Contains("SHELL901", main.Html);
-			Assert.Contains("anonymous", main.Html);
-			site.Sql("UPDATE Admin SET Power='OrderManage|' WHERE AdminID=1");
+			site.Sql("INSERT INTO Orders (OrderID,MemberID,OrderNo,TotalPrice) VALUES (9901,1,'SHELL9901',12.5)");
+			site.Sql("INSERT INTO Member (MemberID,[Name],Email) VALUES (9901,'shell9901','shell9901@example.com')");
 			try
 			{
+				Browser b = site.Admin();
+				Assert.Contains("Left.aspx", b.Get("Admin/Default.aspx").Html);
+				Page main = b.Get("Admin/Main.aspx");
+				Assert.Contains("SHELL9901", main.Html);
+				Assert.Contains("shell9901", main.Html);
+				site.Sql("UPDATE Admin SET Power='OrderManage|' WHERE AdminID=1");
 				string left = b.Get("Admin/Left.aspx").Html;
 				Assert.Contains("OrderList.aspx", left);
 				Assert.DoesNotContain("SystemConfig.aspx", left);
 			}
-			finally { site.Sql("UPDATE Admin SET Power='" + AllPowers + "' WHERE AdminID=1"); }
+			finally
+			{
+				site.Sql("UPDATE Admin SET Power='" + AllPowers + "' WHERE AdminID=1");
+				site.Sql("DELETE FROM Orders WHERE OrderID=9901");
+				site.Sql("DELETE FROM Member WHERE MemberID=9901");
+			}
 		}
 
 		public const string AllPowers = "OrderManage|OrderNumberRule|OrderReview|ProductField|ProductCategory|ProductManage|ProductAdd|Manager|MemberManage|MemberGroup|AdvancePayment|Currency|Payment|Shipping|ShippingArea|ShippingPrice|Bulletin|HelpCategory|Help|ArticleCategory|Article|SystemConfig|SystemBackup|Template|UploadFile|Cache|Link|AD|Publication|ProductReview|GuestReview|Email|Poll|VisitStat|SaleStat|IP|";

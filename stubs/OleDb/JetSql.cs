@@ -1,5 +1,5 @@
 // Part of the System.Data.OleDb stand-in: turns the Access/Jet SQL the code sends into SQLite SQL (? parameters in
-// order, TOP n, date(), DATEPART(hh, x), a number glued to a keyword, culture-formatted date literals) and converts
+// order, TOP n, date(), DATEPART(hh, x), / as floating division, a number glued to a keyword, culture-formatted date literals) and converts
 // values both ways as Jet did (32-bit integers, decimals for money, DateTime for dates).
 using System;
 using System.Globalization;
@@ -68,6 +68,7 @@ namespace System.Data.OleDb
 			text = GluedNumber.Replace(text, "$1 ");
 			text = EmptyDate.Replace(text, "date('now','localtime')");
 			text = DatePart.Replace(text, "datepart('$1',");
+			text = text.Replace("/", "*1.0/");	// Jet's / always divides as floating point (SQLite's truncates integers)
 			StringBuilder sb = new StringBuilder();
 			foreach (char c in text)
 			{
