@@ -7,6 +7,8 @@ using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
 
+using static quatetra.Tests.Shared;
+
 namespace quatetra.Tests
 {
 	// Cart, checkout, order pages and payment callbacks. Rows of this class use ids 2000-2999.
@@ -93,12 +95,6 @@ namespace quatetra.Tests
 		private static int OrderIdOf(Page succ)
 		{
 			return int.Parse(Regex.Match(succ.Url, "OrderID=(\\d+)").Groups[1].Value);
-		}
-
-		private static string Md5(string text)
-		{
-			using (MD5 md5 = MD5.Create())
-				return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(x => x.ToString("X2")));
 		}
 
 		[Fact]
@@ -249,7 +245,7 @@ namespace quatetra.Tests
 			System.Func<string, string> v = n => Regex.Match(succ.Html, "name=" + n + " value='([^']*)'").Groups[1].Value;
 			Assert.Equal("20.00", v("v_amount"));
 			Assert.EndsWith("/ChinaBankReceive.aspx?OrderID=2102", v("v_url"));
-			Assert.Equal(Md5(v("v_amount") + v("v_moneytype") + v("v_oid") + v("v_mid") + v("v_url") + "cbkey"), v("v_md5info"));
+			Assert.Equal(Md5(v("v_amount") + v("v_moneytype") + v("v_oid") + v("v_mid") + v("v_url") + "cbkey").ToUpper(), v("v_md5info"));
 			Assert.Contains("alipay.com/payto:seller@example.com", owner.Get("CheckoutSucc.aspx?OrderID=2101").Html);
 			Assert.DoesNotContain("frmPay", owner.Get("CheckoutSucc.aspx?OrderID=2103").Html);  // cash on delivery
 
@@ -309,7 +305,7 @@ namespace quatetra.Tests
 		{
 			Dictionary<string, string> f = new Dictionary<string, string> { { "v_oid", "20240101-20000400-120000" }, { "v_pstatus", status },
 				{ "v_pstring", "CW bank says " + status }, { "v_pmode", "card" }, { "v_amount", "20.00" }, { "v_moneytype", "0" }, { "remark1", "" }, { "remark2", "" } };
-			f["v_md5str"] = Md5(f["v_oid"] + status + f["v_amount"] + f["v_moneytype"] + key);
+			f["v_md5str"] = Md5(f["v_oid"] + status + f["v_amount"] + f["v_moneytype"] + key).ToUpper();
 			return f;
 		}
 

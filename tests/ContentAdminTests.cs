@@ -6,6 +6,8 @@ using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
 
+using static quatetra.Tests.Shared;
+
 namespace quatetra.Tests
 {
 	// Back office content: articles, help, bulletins, newsletters, news, company information, links, adverts, polls.
@@ -15,13 +17,6 @@ namespace quatetra.Tests
 	{
 		private readonly SiteFixture site;
 		public ContentAdminTests(SiteFixture site) { this.site = site; }
-
-		private static Dictionary<string, string> F(params string[] kv)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-			return d;
-		}
 
 		private static string Alert(string msg) { return "alert(\"" + msg + "\")"; }
 

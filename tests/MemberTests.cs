@@ -6,6 +6,8 @@ using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
 
+using static quatetra.Tests.Shared;
+
 namespace quatetra.Tests
 {
 	// Member area: register, lost password, member centre, profile, password, prepaid ledger, favourites, user sync.
@@ -15,44 +17,10 @@ namespace quatetra.Tests
 		private readonly SiteFixture site;
 		public MemberTests(SiteFixture site) { this.site = site; }
 
-		private static string Md5(string s)
-		{
-			StringBuilder sb = new StringBuilder();
-			foreach (byte b in MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s))) sb.Append(b.ToString("x2"));
-			return sb.ToString();
-		}
-
-		// The password as MemberDB stores it (MeltaRoMD5.MD5Encrypt(pwd, 16)).
-		private static string Hash(string password) { return Md5(password).Substring(8, 16); }
-
 		private void AddMember(int id, string name, string password, string groupId = "0", decimal balance = 0)
 		{
 			site.Sql("INSERT INTO Member (MemberID,[Name],[Password],Email,GroupId,Question,Answer,AdvancePayment,Status) VALUES ("
 				+ id + ",'" + name + "','" + Hash(password) + "','" + name + "@example.com','" + groupId + "','color?','blue'," + balance + ",1)");
-		}
-
-		private bool CanLogIn(string name, string password)
-		{
-			return site.NewBrowser().Login(name, password).Url.EndsWith("/Default.aspx");
-		}
-
-		private static Dictionary<string, string> Fields(params string[] kv)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-			return d;
-		}
-
-		// The __doPostBack target of the grid link with the given text in the row that shows the given text.
-		private static string RowLink(string html, string rowText, string linkText)
-		{
-			foreach (string row in html.Split(new[] { "<tr" }, StringSplitOptions.None))
-				if (row.Contains(rowText))
-				{
-					Match m = Regex.Match(row, @"__doPostBack\(&#39;([^&]+)&#39;,&#39;&#39;\)"">" + linkText + "<");
-					if (m.Success) return m.Groups[1].Value;
-				}
-			throw new Exception("no " + linkText + " link in the row of " + rowText + ":\n" + html);
 		}
 
 		[Fact]
@@ -61,7 +29,7 @@ namespace quatetra.Tests
 			SmtpSink mail = site.Mail;
 			Browser b = site.NewBrowser();
 			Page form = b.Get("MemberRegister.aspx");
-			Page done = b.PostBack(form, Fields("txtName", "reg3100", "txtPassword", "pw3100", "txtPassword2", "pw3100",
+			Page done = b.PostBack(form, F("txtName", "reg3100", "txtPassword", "pw3100", "txtPassword2", "pw3100",
 				"txtEmail", "reg3100@example.com", "txtQuestion", "pet?", "txtAnswer", "cat", "txtQQ", "3100"), "btnRegister");
 			Assert.Contains("alert(\"注册成功\")", done.Html);
 			Assert.Contains("this.location = \"/Default.aspx\"", done.Html);
@@ -69,7 +37,7 @@ namespace quatetra.Tests
 			Assert.Equal(Hash("pw3100") + "|reg3100@example.com|0|3100|pet?|cat", site.Sql(
 				"SELECT [Password],Email,GroupId,QQ,Question,Answer FROM Member WHERE [Name]='reg3100'"));
 			Assert.Contains("<td>reg3100</td>", b.Get("MemberCenter.aspx").Html);
-			Assert.True(CanLogIn("reg3100", "pw3100"));
+			Assert.True(site.CanLogIn("reg3100", "pw3100"));
 
 			string message;
 			lock (mail.Messages) message = mail.Messages.Find(m => m.Contains("To: <reg3100@example.com>"));
@@ -84,7 +52,7 @@ namespace quatetra.Tests
 		{
 			Browser b = site.NewBrowser();
 			Page form = b.Get("MemberRegister.aspx");
-			Dictionary<string, string> ok = Fields("txtName", "reg3101", "txtPassword", "pw", "txtPassword2", "pw",
+			Dictionary<string, string> ok = F("txtName", "reg3101", "txtPassword", "pw", "txtPassword2", "pw",
 				"txtEmail", "reg3101@example.com", "txtQuestion", "pet?", "txtAnswer", "cat");
 
 			Dictionary<string, string> taken = new Dictionary<string, string>(ok);
@@ -123,21 +91,21 @@ namespace quatetra.Tests
 			Browser b = site.NewBrowser();
 			Page step1 = b.Get("MemberLostpass.aspx");
 			Assert.Contains("第一步", step1.Html);
-			Assert.Contains("alert(\"该用户名不存在\")", b.PostBack(step1, Fields("txtAccount", "nobody3020"), "btnSubmit").Html);
+			Assert.Contains("alert(\"该用户名不存在\")", b.PostBack(step1, F("txtAccount", "nobody3020"), "btnSubmit").Html);
 
-			Page step2 = b.PostBack(step1, Fields("txtAccount", "lost3020"), "btnSubmit");
+			Page step2 = b.PostBack(step1, F("txtAccount", "lost3020"), "btnSubmit");
 			Assert.EndsWith("/MemberLostpass.aspx?UserName=lost3020&Step=2", step2.Url);
 			Assert.Contains("第二步", step2.Html);
 			Assert.Contains("color?", step2.Html);
 
-			Page wrong = b.PostBack(step2, Fields("txtAnswer", "red", "txtPW", "new3020"), "btnSend");
+			Page wrong = b.PostBack(step2, F("txtAnswer", "red", "txtPW", "new3020"), "btnSend");
 			Assert.Contains("alert(\"密码提示问题的答案不正确\")", wrong.Html);
-			Assert.True(CanLogIn("lost3020", "old3020"));
+			Assert.True(site.CanLogIn("lost3020", "old3020"));
 
-			Page done = b.PostBack(step2, Fields("txtAnswer", "blue", "txtPW", "new3020"), "btnSend");
+			Page done = b.PostBack(step2, F("txtAnswer", "blue", "txtPW", "new3020"), "btnSend");
 			Assert.Contains("alert(\"密码修改成功\")", done.Html);
-			Assert.True(CanLogIn("lost3020", "new3020"));
-			Assert.False(CanLogIn("lost3020", "old3020"));
+			Assert.True(site.CanLogIn("lost3020", "new3020"));
+			Assert.False(site.CanLogIn("lost3020", "old3020"));
 		}
 
 		[Fact]
@@ -183,13 +151,13 @@ namespace quatetra.Tests
 			Assert.Contains("金牌3040（8.5折）", info.Html);
 			Assert.Equal("info3040@example.com", Browser.FormFields(info.Html)["txtEmail"]);
 
-			Page bad = b.PostBack(info, Fields("txtEmail", "no-at-sign.com"), "btnRegister");
+			Page bad = b.PostBack(info, F("txtEmail", "no-at-sign.com"), "btnRegister");
 			Assert.Contains("alert(\"电子邮件地址格式不正确\")", bad.Html);
-			Page empty = b.PostBack(info, Fields("txtAnswer", ""), "btnRegister");
+			Page empty = b.PostBack(info, F("txtAnswer", ""), "btnRegister");
 			Assert.Contains("alert(\"请填写密码提示问题和答案\")", empty.Html);
 			Assert.Equal("info3040@example.com|blue", site.Sql("SELECT Email,Answer FROM Member WHERE MemberID=3040"));
 
-			Page saved = b.PostBack(info, Fields("txtEmail", "new3040@example.com", "txtQQ", "3040", "txtMSN", "m@3040", "txtAnswer", "green"), "btnRegister");
+			Page saved = b.PostBack(info, F("txtEmail", "new3040@example.com", "txtQQ", "3040", "txtMSN", "m@3040", "txtAnswer", "green"), "btnRegister");
 			Assert.Contains("alert(\"操作成功\")", saved.Html);
 			Assert.Equal("new3040@example.com|3040|m@3040|green", site.Sql("SELECT Email,QQ,MSN,Answer FROM Member WHERE MemberID=3040"));
 			Dictionary<string, string> again = Browser.FormFields(b.Get("MyInfo.aspx").Html);
@@ -209,18 +177,18 @@ namespace quatetra.Tests
 			b.Login("pw3050", "old3050");
 			Page form = b.Get("ChangePW.aspx");
 			Assert.Contains("alert(\"原密码错误，或两次输入的新密码不一致\")",
-				b.PostBack(form, Fields("txtOldPW", "wrong", "txtNewPW", "new3050", "txtCPW", "new3050"), "btnSubmit").Html);
+				b.PostBack(form, F("txtOldPW", "wrong", "txtNewPW", "new3050", "txtCPW", "new3050"), "btnSubmit").Html);
 			Assert.Contains("alert(\"原密码错误，或两次输入的新密码不一致\")",
-				b.PostBack(form, Fields("txtOldPW", "old3050", "txtNewPW", "new3050", "txtCPW", "other"), "btnSubmit").Html);
-			Assert.True(CanLogIn("pw3050", "old3050"));
+				b.PostBack(form, F("txtOldPW", "old3050", "txtNewPW", "new3050", "txtCPW", "other"), "btnSubmit").Html);
+			Assert.True(site.CanLogIn("pw3050", "old3050"));
 
-			Page done = b.PostBack(form, Fields("txtOldPW", "old3050", "txtNewPW", "new3050", "txtCPW", "new3050"), "btnSubmit");
+			Page done = b.PostBack(form, F("txtOldPW", "old3050", "txtNewPW", "new3050", "txtCPW", "new3050"), "btnSubmit");
 			Assert.Contains("alert(\"操作成功\")", done.Html);
-			Assert.True(CanLogIn("pw3050", "new3050"));
-			Assert.False(CanLogIn("pw3050", "old3050"));
+			Assert.True(site.CanLogIn("pw3050", "new3050"));
+			Assert.False(site.CanLogIn("pw3050", "old3050"));
 			// the session holds the new password: changing it again checks against that one
 			Assert.Contains("alert(\"操作成功\")",
-				b.PostBack(b.Get("ChangePW.aspx"), Fields("txtOldPW", "new3050", "txtNewPW", "third", "txtCPW", "third"), "btnSubmit").Html);
+				b.PostBack(b.Get("ChangePW.aspx"), F("txtOldPW", "new3050", "txtNewPW", "third", "txtCPW", "third"), "btnSubmit").Html);
 		}
 
 		[Fact]
@@ -254,19 +222,19 @@ namespace quatetra.Tests
 			Assert.Contains("<td>收藏3070</td><td>9.50</td>", list.Html);
 			Assert.Contains("<td>收藏3071</td><td>19.00</td>", list.Html);
 
-			Page buy = b.DoPostBack(list, RowLink(list.Html, "收藏3070", "购买"), "");
+			Page buy = b.DoPostBack(list, RowLink(list, "收藏3070", "购买"), "");
 			Assert.Contains("window.open('../../ShoppingCart.aspx?pid=3070'", buy.Html);
 
 			site.Sql("UPDATE Config SET ShopStop=0 WHERE ConfigID=1");
 			try
 			{
-				Page closed = b.DoPostBack(list, RowLink(list.Html, "收藏3070", "购买"), "");
+				Page closed = b.DoPostBack(list, RowLink(list, "收藏3070", "购买"), "");
 				Assert.DoesNotContain("ShoppingCart.aspx", closed.Html);
 				Assert.Contains("alert('" + site.Sql("SELECT ShopStopWords FROM Config WHERE ConfigID=1") + "')", closed.Html);
 			}
 			finally { site.Sql("UPDATE Config SET ShopStop=1 WHERE ConfigID=1"); }
 
-			Page after = b.DoPostBack(list, RowLink(list.Html, "收藏3071", "删除"), "");
+			Page after = b.DoPostBack(list, RowLink(list, "收藏3071", "删除"), "");
 			Assert.EndsWith("/MyFavorite.aspx", after.Url);
 			Assert.DoesNotContain("收藏3071", after.Html);
 			Assert.Contains("收藏3070", after.Html);
@@ -300,15 +268,15 @@ namespace quatetra.Tests
 
 			// a 16-character Md5Info is checked against the 16-character hash
 			forum.Get(Upi("updatepass", name, key.Substring(8, 16), "/Default.aspx", "&pass=" + Hash("pw2") + "&question=q3&answer=a3"));
-			Assert.True(CanLogIn(name, "pw2"));
-			Assert.False(CanLogIn(name, "pw3080"));
+			Assert.True(site.CanLogIn(name, "pw2"));
+			Assert.False(site.CanLogIn(name, "pw3080"));
 
 			Page after = visitor.Get(Upi("logoutuser", name, key, "/MemberCenter.aspx"));
 			Assert.Contains("/Login.aspx?ReturnUrl=/MemberCenter.aspx", after.Url);
 
 			forum.Get(Upi("deleteuser", name, key, "/Default.aspx"));
 			Assert.Equal("-1", site.Sql("SELECT Status FROM Member WHERE [Name]='upi3080'"));
-			Assert.False(CanLogIn(name, "pw2"));
+			Assert.False(site.CanLogIn(name, "pw2"));
 		}
 
 		[Fact]
@@ -325,7 +293,7 @@ namespace quatetra.Tests
 
 			Assert.Equal("1", site.Sql("SELECT Status FROM Member WHERE MemberID=3090"));
 			Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM Member WHERE [Name]='upi3091'"));
-			Assert.True(CanLogIn("upi3090", "pw3090"));
+			Assert.True(site.CanLogIn("upi3090", "pw3090"));
 		}
 	}
 }

@@ -6,6 +6,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
+using static quatetra.Tests.Shared;
+
 namespace quatetra.Tests
 {
 	// Back office: products, Excel import, product options and attribute fields, categories (ids 5000-5999).
@@ -17,13 +19,6 @@ namespace quatetra.Tests
 
 		private static readonly byte[] Png = Convert.FromBase64String(
 			"iVBORw0KGgoAAAANSUhEUgAAAAgAAAAECAIAAAA8r+mnAAAAEUlEQVR4nGM4ISeHFTFQTwIAbv4ggUBHKgEAAAAASUVORK5CYII=");
-
-		private static Dictionary<string, string> F(params string[] kv)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-			return d;
-		}
 
 		private static Dictionary<string, Tuple<string, byte[]>> Files(string name, string fileName, byte[] data)
 		{

@@ -8,6 +8,8 @@ using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
 
+using static quatetra.Tests.Shared;
+
 namespace quatetra.Tests
 {
 	// Back office: members, groups, prepaid balances, administrators, payment, shipping, currency, system settings,
@@ -18,42 +20,10 @@ namespace quatetra.Tests
 		private readonly SiteFixture site;
 		public SettingsAdminTests(SiteFixture site) { this.site = site; }
 
-		// The password as MemberDB stores it (MeltaRoMD5.MD5Encrypt(pwd, 16)).
-		private static string Hash(string password)
-		{
-			StringBuilder sb = new StringBuilder();
-			foreach (byte b in MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(password))) sb.Append(b.ToString("x2"));
-			return sb.ToString().Substring(8, 16);
-		}
-
 		private void AddMember(int id, string name)
 		{
 			site.Sql("INSERT INTO Member (MemberID,[Name],[Password],Email,Question,Answer,Status) VALUES (" + id + ",'" + name + "','"
 				+ Hash("pw" + id) + "','" + name + "@example.com','q','a',1)");
-		}
-
-		private bool CanLogIn(string name, string password)
-		{
-			return site.NewBrowser().Login(name, password).Url.EndsWith("/Default.aspx");
-		}
-
-		private static Dictionary<string, string> F(params string[] kv)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-			return d;
-		}
-
-		// The __doPostBack target of the grid link with the given text in the row that shows the given text.
-		private static string RowLink(Page page, string rowText, string linkText)
-		{
-			foreach (Match tr in Regex.Matches(page.Html, @"<tr\b.*?</tr>", RegexOptions.Singleline))
-			{
-				string row = HttpUtility.HtmlDecode(tr.Value);
-				Match m = Regex.Match(row, @"__doPostBack\('([^']+)',\s*'[^']*'\)""[^>]*>" + linkText + "<");
-				if (row.Contains(rowText) && m.Success) return m.Groups[1].Value;
-			}
-			throw new Exception("no " + linkText + " link in the row of " + rowText + ":\n" + page);
 		}
 
 		// The name of the first input in the grid row that shows the given text.
@@ -107,7 +77,7 @@ namespace quatetra.Tests
 				Page add = admin.Get("Admin/MemberAdd.aspx");
 				Assert.Equal("添加成功", Alert(admin.PostBack(add, F("txtName", "m6010", "txtPassword", "pw6010", "txtPassword2", "pw6010",
 					"txtEmail", "m6010@example.com", "txtQuestion", "q", "txtAnswer", "a", "txtScore", "5"), "btnSave")));
-				Assert.True(CanLogIn("m6010", "pw6010"));
+				Assert.True(site.CanLogIn("m6010", "pw6010"));
 				string id = site.Sql("SELECT MemberID FROM Member WHERE [Name]='m6010'");
 
 				Page list = admin.Get("Admin/Member.aspx");
@@ -115,20 +85,20 @@ namespace quatetra.Tests
 				Assert.Contains("m6010@example.com", list.Html);
 				list = admin.DoPostBack(list, "ChangeMemberStatus", "", F("funcID", id));
 				Assert.Contains("已禁用", list.Html);
-				Assert.False(CanLogIn("m6010", "pw6010"));
+				Assert.False(site.CanLogIn("m6010", "pw6010"));
 				list = admin.DoPostBack(list, "ChangeMemberStatus", "", F("funcID", id));
-				Assert.True(CanLogIn("m6010", "pw6010"));
+				Assert.True(site.CanLogIn("m6010", "pw6010"));
 
 				// editing keeps the password (the form carries its hash) and saves the rest
 				Page edit = admin.Get("Admin/MemberAdd.aspx?MemberID=" + id);
 				Assert.Equal("编辑成功", Alert(admin.PostBack(edit, F("txtScore", "9"), "btnSave")));
 				Assert.Equal("9", site.Sql("SELECT Score FROM Member WHERE MemberID=" + id));
-				Assert.True(CanLogIn("m6010", "pw6010"));
+				Assert.True(site.CanLogIn("m6010", "pw6010"));
 
 				list = admin.DoPostBack(list, RowLink(list, "m6010@example.com", "删除"), "");
 				Assert.DoesNotContain("m6010@example.com", list.Html);
 				Assert.Equal("-1", site.Sql("SELECT Status FROM Member WHERE MemberID=" + id));
-				Assert.False(CanLogIn("m6010", "pw6010"));
+				Assert.False(site.CanLogIn("m6010", "pw6010"));
 			}
 			finally { DropMembers("[Name]='m6010'"); }
 		}
@@ -174,7 +144,7 @@ namespace quatetra.Tests
 				admin.PostBack(list, F(RowInput(list, "admin@example.com"), "on", RowInput(list, "m6013@example.com"), "on"), "btnDelete");
 				Assert.Equal("1", site.Sql("SELECT Status FROM Member WHERE MemberID=1"));
 				Assert.Equal("-1", site.Sql("SELECT Status FROM Member WHERE MemberID=6013"));
-				Assert.True(CanLogIn("admin", "admin"));
+				Assert.True(site.CanLogIn("admin", "admin"));
 			}
 			finally { DropMembers("MemberID=6013"); site.Sql("UPDATE Member SET Status=1 WHERE MemberID=1"); }
 		}
@@ -189,11 +159,11 @@ namespace quatetra.Tests
 				Page page = admin.Get("Admin/MemberPassModify.aspx?MemberName=m6014");
 				Assert.Equal("m6014", Browser.FormFields(page.Html)["txtMemberName"]);
 				Assert.Equal("您的管理密码有误,请重新操作!", Alert(admin.PostBack(page, F("txtNewPassword", "new6014", "txtManagerPassword", "wrong"), "btnSubmit")));
-				Assert.True(CanLogIn("m6014", "pw6014"));
+				Assert.True(site.CanLogIn("m6014", "pw6014"));
 				Assert.Equal("用户名有误,请检查!", Alert(admin.PostBack(page, F("txtMemberName", "nobody6014", "txtNewPassword", "x", "txtManagerPassword", "admin"), "btnSubmit")));
 				Assert.Equal("操作已成功!", Alert(admin.PostBack(page, F("txtNewPassword", "new6014", "txtManagerPassword", "admin"), "btnSubmit")));
-				Assert.False(CanLogIn("m6014", "pw6014"));
-				Assert.True(CanLogIn("m6014", "new6014"));
+				Assert.False(site.CanLogIn("m6014", "pw6014"));
+				Assert.True(site.CanLogIn("m6014", "new6014"));
 			}
 			finally { DropMembers("MemberID=6014"); }
 		}
@@ -535,10 +505,10 @@ namespace quatetra.Tests
 				Assert.Equal("该文件已经存在，请输入别的文件名", Alert(admin.PostBack(page, F("txtFilePath", "App_Data/b6110.cs"), "btnBackupDB")));
 
 				AddMember(6110, "m6110");
-				Assert.True(CanLogIn("m6110", "pw6110"));
+				Assert.True(site.CanLogIn("m6110", "pw6110"));
 				Assert.Contains("succ", admin.PostBack(page, F("txtFilePath", "App_Data/b6110.cs"), "btnRestoreDB").Html);
 				Assert.Equal("", site.Sql("SELECT MemberID FROM Member WHERE MemberID=6110"));
-				Assert.False(CanLogIn("m6110", "pw6110"));
+				Assert.False(site.CanLogIn("m6110", "pw6110"));
 			}
 			finally
 			{

@@ -57,6 +57,11 @@ namespace quatetra.Tests
 
 		public Browser NewBrowser() { return new Browser(BaseUrl); }
 
+		public bool CanLogIn(string name, string password)
+		{
+			return NewBrowser().Login(name, password).Url.EndsWith("/Default.aspx");
+		}
+
 		private SmtpSink mail;
 		// The SMTP listener, started on first use; Config's SmtpServer then points at it.
 		public SmtpSink Mail
@@ -144,6 +149,41 @@ namespace quatetra.Tests
 					}
 				}
 			}
+		}
+	}
+
+	// Helpers the test classes share (imported with "using static quatetra.Tests.Shared;").
+	public static class Shared
+	{
+		// Form fields from name/value pairs.
+		public static Dictionary<string, string> F(params string[] kv)
+		{
+			Dictionary<string, string> d = new Dictionary<string, string>();
+			for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+			return d;
+		}
+
+		// Lower-case hex MD5 of the UTF-8 text.
+		public static string Md5(string text)
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (byte b in System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(text))) sb.Append(b.ToString("x2"));
+			return sb.ToString();
+		}
+
+		// The password as MemberDB stores it (MeltaRoMD5.MD5Encrypt(pwd, 16)).
+		public static string Hash(string password) { return Md5(password).Substring(8, 16); }
+
+		// The __doPostBack target of the grid link with the given text in the row that shows the given text.
+		public static string RowLink(Page page, string rowText, string linkText)
+		{
+			foreach (Match tr in Regex.Matches(page.Html, @"<tr\b.*?</tr>", RegexOptions.Singleline))
+			{
+				string row = HttpUtility.HtmlDecode(tr.Value);
+				Match m = Regex.Match(row, @"__doPostBack\('([^']+)',\s*'[^']*'\)""[^>]*>" + linkText + "<");
+				if (row.Contains(rowText) && m.Success) return m.Groups[1].Value;
+			}
+			throw new Exception("no " + linkText + " link in the row of " + rowText + ":\n" + page);
 		}
 	}
 

@@ -5,6 +5,8 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
+using static quatetra.Tests.Shared;
+
 namespace quatetra.Tests
 {
 	// The software-download section's back office (Software, SoftwareAdd, SoftwareLinks, SoftwareCategory, SoftwareConfig)
@@ -28,13 +30,6 @@ namespace quatetra.Tests
 			site.Sql("DELETE FROM SoftDown_SoftLink WHERE LinkID BETWEEN 8000 AND 8999 OR SoftID BETWEEN 8000 AND 8999 OR LinkName LIKE 'SW8%'");
 			site.Sql("DELETE FROM SoftDown_SoftInfo WHERE SoftID BETWEEN 8000 AND 8999 OR SoftName LIKE 'SW8%'");
 			site.Sql("DELETE FROM SoftDown_Category WHERE CategoryID BETWEEN 8000 AND 8999 OR CategoryName LIKE 'SW8%'");
-		}
-
-		private static Dictionary<string, string> F(params string[] kv)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-			return d;
 		}
 
 		// Posts the page's form back like Browser.PostBack; a change to null leaves the field out (an unticked box).
