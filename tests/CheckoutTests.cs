@@ -215,22 +215,27 @@ namespace quatetra.Tests
 		{
 			Browser b = site.NewBrowser();
 			Assert.Equal("该商品不存在", Alert(b.Get("AliPay.aspx?Pid=2004")));
-			Page form = PickRegion(b, b.Get("AliPay.aspx?Pid=2001"));
-			Dictionary<string, string> f = Browser.FormFields(form.Html);
-			foreach (KeyValuePair<string, string> c in Receiver("CW Alipay Buyer")) f[c.Key] = c.Value;
-			f["rblPayment"] = "2001";
-			f["btnSave"] = "x";
-			HttpWebRequest req = (HttpWebRequest)WebRequest.Create(form.Url);
-			req.AllowAutoRedirect = false;
-			Page sent = b.Send(req, Encoding.UTF8.GetBytes(string.Join("&", f.Select(x => HttpUtility.UrlEncode(x.Key) + "=" + HttpUtility.UrlEncode(x.Value ?? "")))),
-				"application/x-www-form-urlencoded");
+			site.Sql("UPDATE ShippingPrice SET ShippingExpression='8+w*4' WHERE ShippingPriceID=2001");
+			try
+			{
+				Page form = PickRegion(b, b.Get("AliPay.aspx?Pid=2001"));
+				Dictionary<string, string> f = Browser.FormFields(form.Html);
+				foreach (KeyValuePair<string, string> c in Receiver("CW Alipay Buyer")) f[c.Key] = c.Value;
+				f["rblPayment"] = "2001";
+				f["btnSave"] = "x";
+				HttpWebRequest req = (HttpWebRequest)WebRequest.Create(form.Url);
+				req.AllowAutoRedirect = false;
+				Page sent = b.Send(req, Encoding.UTF8.GetBytes(string.Join("&", f.Select(x => HttpUtility.UrlEncode(x.Key) + "=" + HttpUtility.UrlEncode(x.Value ?? "")))),
+					"application/x-www-form-urlencoded");
 
-			Assert.Equal(302, sent.Status);
-			string[] order = site.Sql("SELECT OrderNo,TotalPrice,ShipPrice,PaymentType FROM Orders WHERE ReceiverName='CW Alipay Buyer'").Split('|');
-			Assert.Equal(new[] { "57.0", "7.0", "2001" }, order.Skip(1).ToArray());  // 50 + shipping 7
-			string to = HttpUtility.HtmlDecode(sent.Html);
-			Assert.Contains("https://www.alipay.com/payto:seller@example.com?", to);
-			Assert.Contains("&order_no=" + order[0] + "&price=50.00&ordinary_fee=0.00&express_fee=7.00", to);
+				Assert.Equal(302, sent.Status);
+				string[] order = site.Sql("SELECT OrderNo,TotalPrice,ShipPrice,PaymentType,Weight FROM Orders WHERE ReceiverName='CW Alipay Buyer'").Split('|');
+				Assert.Equal(new[] { "60.0", "10.0", "2001", "0.5" }, order.Skip(1).ToArray());  // 50 + shipping 8 + 0.5 kg * 4
+				string to = HttpUtility.HtmlDecode(sent.Html);
+				Assert.Contains("https://www.alipay.com/payto:seller@example.com?", to);
+				Assert.Contains("&order_no=" + order[0] + "&price=50.00&ordinary_fee=0.00&express_fee=10.00", to);
+			}
+			finally { site.Sql("UPDATE ShippingPrice SET ShippingExpression='5+q*2' WHERE ShippingPriceID=2001"); }
 		}
 
 		[Fact]
@@ -275,6 +280,17 @@ namespace quatetra.Tests
 				Assert.Equal("请先登录", Alert(refused));
 				Assert.DoesNotContain("Owner 2103", refused.Html);
 			}
+		}
+
+		[Fact]
+		public void PayPalReturnPageShowsTheOrderToItsBuyer()
+		{
+			// OrderComplete serves OrderPrint, whose owner check OrderPrintShowsTheOrderOnlyToItsOwner covers
+			Browser owner = site.NewBrowser();
+			owner.Login("cw_gold", "admin");
+			Page done = owner.Get("OrderComplete.aspx?orderID=2104");
+			Assert.Contains("CW2104", done.Html);
+			Assert.Contains("Owner 2104", done.Html);
 		}
 
 		private static Dictionary<string, string> AlipayNotice(string msgId, string orderNo, string action)

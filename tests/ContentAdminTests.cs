@@ -76,6 +76,10 @@ namespace quatetra.Tests
 			string home = Home();
 			Assert.Contains("<a href='NewsDetail.aspx?nid=" + a1 + "'>CA文章一</a>", home);
 			Assert.Contains("<a href='NewsDetail.aspx?nid=" + a2 + "'>CA文章二</a>", home);
+			Page detail = site.NewBrowser().Get("NewsDetail.aspx?nid=" + a1);
+			Assert.Contains("<h3>CA文章一</h3>", detail.Html);
+			Assert.Contains("<div>" + DateTime.Now.ToString("yyyy-MM-dd") + "</div>", detail.Html);
+			Assert.Contains("<p>CA正文一</p>", detail.Html);
 
 			Page edit = b.Get("Admin/ArticleAdd.aspx?ArticleID=" + a1);
 			Assert.Contains("value=\"CA文章一\"", edit.Html);
@@ -96,22 +100,30 @@ namespace quatetra.Tests
 			Page catForm = b.Get("Admin/HelpCategoryAdd.aspx");
 			Assert.Contains(Alert("分类名必须填写"), b.PostBack(catForm, F("txtName", ""), "btnSave").Html);
 			Assert.Contains(Alert("操作成功!"), b.PostBack(catForm, F("txtName", "CA帮助甲"), "btnSave").Html);
-			b.PostBack(catForm, F("txtName", "CA帮助乙"), "btnSave");
+			b.PostBack(catForm, F("txtName", "CA帮助乙", "ynNewWindow", "1"), "btnSave");
 			string catA = site.Sql("SELECT ArticleCategoryID FROM ArticleCategory WHERE CategoryName='CA帮助甲' AND CategoryType=4");
 			string catB = site.Sql("SELECT ArticleCategoryID FROM ArticleCategory WHERE CategoryName='CA帮助乙' AND CategoryType=4");
 
 			Page form = b.Get("Admin/HelpAdd.aspx");
 			Assert.Contains(Alert("文章标题必须填写"), b.PostBack(form, F("txtName", "", "ddlCategory", catA), "btnSave").Html);
 			Assert.Contains(Alert("请先选择帮助类别"), b.PostBack(form, F("txtName", "CA无类帮助", "ddlCategory", "0"), "btnSave").Html);
-			Assert.Contains(Alert("添加成功!"), b.PostBack(form, F("txtName", "CA帮助文一", "ddlCategory", catA, "ftbContent", "一"), "btnSave").Html);
+			Assert.Contains(Alert("添加成功!"), b.PostBack(form, F("txtName", "CA帮助文一", "ddlCategory", catA, "ftbContent", "CA帮助内容一"), "btnSave").Html);
 			b.PostBack(form, F("txtName", "CA帮助文二", "ddlCategory", catB, "ftbContent", "二"), "btnSave");
+			b.PostBack(form, F("txtName", "CA帮助文三", "ddlCategory", catA, "ftbContent", "CA帮助内容三"), "btnSave");
 			string h1 = site.Sql("SELECT ArticleID FROM Article WHERE Title='CA帮助文一'");
 			string h2 = site.Sql("SELECT ArticleID FROM Article WHERE Title='CA帮助文二'");
 			Assert.Equal("1", site.Sql("SELECT [Number] FROM ArticleCategory WHERE ArticleCategoryID=" + catB));
 
 			string home = Home();
 			Assert.Contains("<a href='HelpList.aspx?id=" + catA + "&aid=" + h1 + "' target='_self'><font color='#808080'>CA帮助文一</font>", home);
-			Assert.Contains("<a href='HelpList.aspx?id=" + catB + "&aid=" + h2 + "' target='_self'><font color='#808080'>CA帮助文二</font>", home);
+			Assert.Contains("<a href='HelpList.aspx?id=" + catB + "' target=_blank>CA帮助乙</a>", home);
+			Assert.Contains("<a href='HelpList.aspx?id=" + catB + "&aid=" + h2 + "' target='_blank'><font color='#808080'>CA帮助文二</font>", home);
+			Page help = site.NewBrowser().Get("HelpList.aspx?id=" + catA + "&aid=" + h1);
+			Assert.Contains(">CA帮助文一</a>", help.Html);
+			Assert.Contains(">CA帮助文三</a>", help.Html);
+			Assert.DoesNotContain("CA帮助文二", help.Html);
+			Assert.Contains("<h3>CA帮助文一</h3>\n<div>CA帮助内容一</div>", help.Html);
+			Assert.DoesNotContain("CA帮助内容三", help.Html);
 			Assert.True(home.IndexOf("CA帮助甲") < home.IndexOf("CA帮助乙"));
 
 			// the first category's up arrow is hidden, the second one moves up
@@ -229,7 +241,17 @@ namespace quatetra.Tests
 			string home = Home();
 			Assert.Contains("<a href='NewsShow.aspx?NewsID=" + n1[0] + "'>CA新闻一</a>", home);
 			Assert.Contains(">CA新闻二</a>", home);
-			Assert.Contains("<a href='NewsList.aspx?CatID=" + root + "'>CA新闻根</a>", home);
+			Assert.Contains("<a href='NewsList.aspx?id=" + root + "'>CA新闻根</a>", home);
+			Page show = site.NewBrowser().Get("NewsShow.aspx?NewsID=" + n1[0]);
+			Assert.Contains("<h3>CA新闻一</h3>", show.Html);
+			Assert.Contains("CA作者", show.Html);
+			Assert.Contains("<p>CA新闻正文</p>", show.Html);
+			string rootList = site.NewBrowser().Get("NewsList.aspx?id=" + root).Html;
+			Assert.Contains("<a href='NewsShow.aspx?NewsID=" + n1[0] + "' title='CA新闻一'>CA新闻一</a>", rootList);
+			Assert.Contains(">CA新闻二</a>", rootList);
+			string childList = site.NewBrowser().Get("NewsList.aspx?id=" + child).Html;
+			Assert.Contains(">CA新闻一</a>", childList);
+			Assert.DoesNotContain("CA新闻二", childList);
 
 			Page found = b.Get("Admin/News.aspx?keyword=CA新闻&CatID=" + child + "&PageSize=5");
 			Assert.Contains("新闻总数：<font color=blue>1</font>", found.Html);
@@ -362,11 +384,18 @@ namespace quatetra.Tests
 				Assert.DoesNotContain("txtWidth", slot.Html);
 				b.PostBack(slot, F("txtName", "CA固定", "ftbContent", "CA固定广告"), "btnSave");
 				Assert.Equal("CA固定|0|1", site.Sql("SELECT [Name],ADWidth,AdType FROM AD WHERE ADID=1"));
+				Assert.DoesNotContain("CA固定广告", Home());
+				b.PostBack(b.Get("Admin/AD.aspx?ADID=1"), F("cbOpen", "on"), "btnSave");
+				b.PostBack(b.Get("Admin/AD.aspx?ADID=2"), F("ftbContent", "CA固定广告二", "cbOpen", "on"), "btnSave");
+				home = Home();
+				Assert.Contains("<div>CA固定广告</div>", home);
+				Assert.Contains("<div>CA固定广告二</div>", home);
 			}
 			finally
 			{
 				site.Sql("UPDATE AD SET [Name]='Popup AD', Content='', ADWidth=300, ADHight=200, ADTop=100, ADLeft=100, IsOpen=0 WHERE ADID=3");
 				site.Sql("UPDATE AD SET [Name]='Static AD 1', Content='', IsOpen=0 WHERE ADID=1");
+				site.Sql("UPDATE AD SET Content='', IsOpen=0 WHERE ADID=2");
 			}
 
 			Page ads = b.Get("Admin/AD.aspx");

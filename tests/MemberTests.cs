@@ -125,7 +125,7 @@ namespace quatetra.Tests
 		[Fact]
 		public void MemberPagesSendGuestsToLoginAndTurnAwayTheAnonymousBuyer()
 		{
-			string[] pages = { "MemberCenter.aspx", "MyInfo.aspx", "ChangePW.aspx", "MyAdvancePayment.aspx", "MyFavorite.aspx" };
+			string[] pages = { "MemberCenter.aspx", "MyInfo.aspx", "ChangePW.aspx", "MyAdvancePayment.aspx", "MyFavorite.aspx", "MyOrders.aspx" };
 			Browser guest = site.NewBrowser();
 			foreach (string p in pages)
 				Assert.EndsWith("/Login.aspx?ReturnUrl=/" + p, guest.Get(p).Url);
@@ -137,6 +137,29 @@ namespace quatetra.Tests
 				Page page = anonymous.Get(p);
 				Assert.Contains("请先登录<script language=javascript>this.location = \"/Default.aspx\";</script>", page.Html);
 			}
+		}
+
+		[Fact]
+		public void MyOrdersListsOnlyTheMembersOwnOrdersEachOpeningItsPrint()
+		{
+			AddMember(3035, "ord3035", "pw3035");
+			AddMember(3036, "ord3036", "pw3036");
+			site.Sql("INSERT INTO Orders (OrderID,MemberID,OrderNo,TotalPrice,ReceiverName) VALUES "
+				+ "(3035,3035,'MO3035',12.5,'R3035'),(3036,3035,'MO3036',20,'R3036'),(3037,3036,'MO3037',30,'R3037')");
+			Browser b = site.NewBrowser();
+			b.Login("ord3035", "pw3035");
+			string mine = b.Get("MyOrders.aspx").Html;
+			Assert.Contains("<a href=\"OrderPrint.aspx?OrderID=3035\">MO3035</a>", mine);
+			Assert.Contains("<td>12.50</td>", mine);
+			Assert.Contains("MO3036", mine);
+			Assert.DoesNotContain("MO3037", mine);
+			Assert.Contains("R3035", b.Get("OrderPrint.aspx?OrderID=3035").Html);
+
+			Browser other = site.NewBrowser();
+			other.Login("ord3036", "pw3036");
+			string theirs = other.Get("MyOrders.aspx").Html;
+			Assert.Contains("MO3037", theirs);
+			Assert.DoesNotContain("MO3035", theirs);
 		}
 
 		[Fact]
@@ -277,6 +300,16 @@ namespace quatetra.Tests
 			forum.Get(Upi("deleteuser", name, key, "/Default.aspx"));
 			Assert.Equal("-1", site.Sql("SELECT Status FROM Member WHERE [Name]='upi3080'"));
 			Assert.False(site.CanLogIn(name, "pw2"));
+		}
+
+		[Fact]
+		public void UserSyncPasswordUpdateWithoutItsFieldsGoesToTheIndexHomePage()
+		{
+			AddMember(3092, "upi3092", "pw3092");
+			Page index = site.NewBrowser().Get(Upi("updatepass", "upi3092", Md5("upi3092quatetra"), "/Default.aspx"));
+			Assert.EndsWith("/index.aspx", index.Url);
+			Assert.Contains("href=\"SoftDown.aspx\"", index.Html);
+			Assert.True(site.CanLogIn("upi3092", "pw3092"));
 		}
 
 		[Fact]

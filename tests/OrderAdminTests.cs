@@ -203,11 +203,12 @@ namespace quatetra.Tests
 			site.Sql("INSERT OR REPLACE INTO Member (MemberID,Name,Password,Email,Score) VALUES (4400,'buyer4400','7a57a5a743894a0e','buyer4400@example.com',100)");
 			Product(4400, 10, -1);
 			Order(4401, productID: 4400, quantity: 3, memberID: 4400, score: 7);
+			site.Sql("UPDATE OrderProduct SET IsDiscount=1 WHERE OrderID=4401");
 			Browser b = site.Admin();
 			string link = Regex.Match(Row(b.Get("Admin/OrderList.aspx?OrderID=4401"), "ORD4401"), @"href=""(OrderModify.aspx[^""]*)""").Groups[1].Value;
 			Assert.Equal("OrderModify.aspx?OrderID=4401", link);
 			Page order = b.Get("Admin/" + link);
-			Assert.Contains("Widget4400", order.Html);
+			Assert.Contains("<td>是</td>", Row(order, "Widget4400"));
 			Assert.Contains("[未发货]", order.Html);
 
 			Page saved = Submit(b, order, new Dictionary<string, string> { { "cb1", "on" }, { "cb2", "on" }, { "cb3", "on" }, { "cb4", "on" },
@@ -322,15 +323,17 @@ namespace quatetra.Tests
 			Order(4803, "PayStatus=2,IsCancelled=1", 19, 50);
 			site.Sql("UPDATE Orders SET OrderTime=datetime(date('now','localtime','-19 days'),'+3 hours','+4801 seconds') WHERE OrderID IN (4801,4802,4803)");
 			Browser b = site.Admin();
-			// 30 days back to today: the point of the day 19 days ago is the 12th
+			// 30 days back to today, each day once under its own date: the day 19 days ago is the 12th
+			Func<int, string> day = ago => DateTime.Today.AddDays(-ago).Month + "月" + DateTime.Today.AddDays(-ago).Day + "日";
 			Page orders = b.Get(Menu(b, "销售统计"));
 			List<string> points = Points(orders, "OrderAnalysis");
-			Assert.True(points.Count >= 31, string.Join(" ", points));
-			Assert.EndsWith("=2", points[11]);
+			Assert.Equal(31, points.Count);
+			Assert.Equal(day(19) + "=2", points[11]);
+			Assert.StartsWith(day(0) + "=", points[30]);
 
 			Page sales = b.DoPostBack(orders, "rblMode$1", "", new Dictionary<string, string> { { "rblMode", "1" } });
 			points = Points(sales, "SellAnalysis");
-			Assert.EndsWith("=30.5", points[11]);
+			Assert.Equal(day(19) + "=30.5", points[11]);
 			Assert.DoesNotContain("OrderAnalysis", sales.Html);
 
 			Page hours = b.DoPostBack(sales, "rblMode$2", "", new Dictionary<string, string> { { "rblMode", "2" } });

@@ -211,6 +211,9 @@ namespace quatetra.Tests
 			Page saved = b.PostBackFiles(form, F("txtName", "PA-属性商品", "txtMarketPrice", "30", "txtMemberPrice", "25", list, "蓝"), "btnSave", null);
 			Assert.Contains("成功添加商品", saved.Html);
 			Assert.Equal("|5301|蓝", site.Sql("SELECT CustomFieldValues FROM Product WHERE Name='PA-属性商品'"));
+			// saved without a picture: the shop shows the placeholder, which loads
+			Assert.Contains("<img src='Upload/nopic.gif'", site.NewBrowser().Get("List.aspx?CatID=5003").Html);
+			Assert.Equal(200, site.NewBrowser().Get("Upload/nopic.gif").Status);
 
 			Page edit = b.Get("Admin/ProductAdd.aspx?ProductID=" + site.Sql("SELECT ProductID FROM Product WHERE Name='PA-属性商品'"));
 			Assert.Contains("<option selected=\"selected\" value=\"蓝\">", edit.Html);

@@ -176,7 +176,7 @@ namespace quatetra.Tests
 			try
 			{
 				Browser admin = site.Admin();
-				Page added = admin.PostBack(admin.Get("Admin/MemberGroupAdd.aspx"), F("txtName", "g6020", "txtDiscount", "80"), "btnSave");
+				Page added = admin.PostBack(admin.Get("Admin/MemberGroupAdd.aspx"), F("txtName", "g6020", "txtDiscount", "92.5"), "btnSave");
 				Assert.EndsWith("/Admin/MemberGroup.aspx", added.Url);
 				Assert.Equal("输入有误", Alert(admin.PostBack(admin.Get("Admin/MemberGroupAdd.aspx"), F("txtName", "g6021", "txtDiscount", "x"), "btnSave")));
 				string group = site.Sql("SELECT MemberGroupID FROM MemberGroup WHERE GroupName='g6020'");
@@ -184,11 +184,16 @@ namespace quatetra.Tests
 				Page groups = admin.DoPostBack(added, "ddl2", "", F("ddl2", group));
 				groups = admin.PostBack(groups, F("lb1", "6020"), "Button1");
 				Assert.Equal(group, site.Sql("SELECT GroupId FROM Member WHERE MemberID=6020"));
-				Assert.Matches(@"g6020</td><td>80</td><td>1</td>", groups.Html);
+				Assert.Matches(@"g6020</td><td>92.5</td><td>1</td>", groups.Html);
 
 				string checkout = Checkout("m6020", "pw6020").Html;
-				Assert.Contains("会员折扣：80%", checkout);
-				Assert.Contains("折后金额：￥160<", checkout);
+				Assert.Contains("会员折扣：92.5%", checkout);
+				Assert.Contains("折后金额：￥185<", checkout);
+				// the home page's commend block shows the group's price
+				site.Sql("UPDATE Product SET IsCommend=1, IsForSale=1, Sort=-6001 WHERE ProductID=6001");
+				Browser member = site.NewBrowser();
+				member.Login("m6020", "pw6020");
+				Assert.Contains("会员价：￥92.50<", member.Get("Default.aspx").Html);
 
 				// deleting the group sends its members back to the ordinary group: full price again
 				admin.DoPostBack(groups, RowLink(groups, "g6020", "删除"), "");
@@ -530,6 +535,7 @@ namespace quatetra.Tests
 				Assert.Equal("http://www.51.la/login.asp", Browser.FormFields(page.Html)["txtLoginLine"]);
 				Assert.Equal("保存成功", Alert(admin.PostBack(page, F("txtCode", "code6120"), "btnSave")));
 				Assert.Equal("我要啦-流量统计|code6120|http://www.51.la/login.asp", site.Sql("SELECT StatsToolName,StatsCode,StatsLoginUrl FROM Config WHERE ConfigID=1"));
+				Assert.Contains("code6120", site.NewBrowser().Get("Default.aspx").Html);
 				Assert.Contains("href=\"http://www.51.la/login.asp\" target=\"main\">流量统计<", admin.Get("Admin/Left.aspx").Html);
 				Assert.Equal("rb1", Browser.FormFields(admin.Get("Admin/VisitStatManage.aspx").Html)["stat"]);
 

@@ -110,9 +110,12 @@ namespace quatetra.Tests
 				Assert.Contains("Copyright", html);
 				Assert.DoesNotContain("AliPay.aspx", html);
 
-				site.Sql("UPDATE Config SET AliPaySettings='1|sf.gif' WHERE ConfigID=1");
-				Assert.Contains("<a href='AliPay.aspx?Pid=1003' target=_blank><img src='upload/alipay_buttons/sf.gif' border=0></a>",
+				site.Sql("UPDATE Config SET AliPaySettings='1|alipay_2.gif' WHERE ConfigID=1");
+				Assert.Contains("<a href='AliPay.aspx?Pid=1003' target=_blank><img src='upload/alipay_buttons/alipay_2.gif' border=0></a>",
 					Block(b.Get("Default.aspx").Html, "SpecialProduct1_dlSpecialProducts"));
+				// the buttons Admin/Payment offers load
+				Assert.Equal(200, b.Get("upload/alipay_buttons/alipay_1.gif").Status);
+				Assert.Equal(200, b.Get("upload/alipay_buttons/alipay_2.gif").Status);
 			}
 			finally
 			{
@@ -129,6 +132,8 @@ namespace quatetra.Tests
 			Browser b = site.NewBrowser();
 			string html = b.Get("Default.aspx").Html;
 			Assert.Contains("<form action=\"Login.aspx\" method=\"post\">", html);
+			Assert.Contains("<td>请输入密码</td><td><input type=\"password\" name=\"memberPass\"", html);
+			Assert.Contains("<td>请输入密码</td><td><input type=\"password\" name=\"txtPass\"", b.Get("Login.aspx").Html);
 			Assert.Contains("<tr style=\"display:none\"><td><img src=\"CheckCode.aspx\"", html);
 			b.Get("CheckCode.aspx");
 			var f = new Dictionary<string, string> { { "memberName", "admin" }, { "memberPass", "admin" }, { "keepLogin", "0" }, { "logincode", "" } };
@@ -281,8 +286,10 @@ namespace quatetra.Tests
 			Assert.Equal("0,1,0", site.Sql("SELECT Vote FROM Poll WHERE PollID=1001"));
 
 			site.NewBrowser().Post("PollView.aspx?pollID=1001", new Dictionary<string, string> { { "item", "2" } });
-			Assert.Equal("0,1,1", site.Sql("SELECT Vote FROM Poll WHERE PollID=1001"));
-			Assert.Contains("PollID=1001'>SF颜色调查</a></td><td>2</td>", site.NewBrowser().Get("PollList.aspx").Html);
+			Page third = site.NewBrowser().Post("PollView.aspx?pollID=1001", new Dictionary<string, string> { { "item", "0" } });
+			Assert.Equal("1,1,1", site.Sql("SELECT Vote FROM Poll WHERE PollID=1001"));
+			Assert.Contains("33.33%&nbsp;(1)", third.Html);
+			Assert.Contains("PollID=1001'>SF颜色调查</a></td><td>3</td>", site.NewBrowser().Get("PollList.aspx").Html);
 		}
 
 		[Fact]

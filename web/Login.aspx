@@ -11,7 +11,7 @@
 <table>
   <tr><td colspan="2"><%= GetTitlePic("", GetResourceString("LoginButtonLogin")) %></td></tr>
   <tr><td><%= GetResourceString("LoginAccountRequest") %></td><td><asp:TextBox id="txtName" runat="server" /></td></tr>
-  <tr><td><%= GetResourceString("LoginPasswordRequest") %></td><td><asp:TextBox id="txtPass" runat="server" TextMode="Password" /></td></tr>
+  <tr><td>请输入密码</td><td><asp:TextBox id="txtPass" runat="server" TextMode="Password" /></td></tr>
   <tr style="display:<%= NeedCode %>"><td><img src="CheckCode.aspx" alt="" /></td><td><asp:TextBox id="logincode" runat="server" /></td></tr>
   <tr><td></td><td><asp:DropDownList id="ddlKeepLogin" runat="server">
     <asp:ListItem Value="0" /><asp:ListItem Value="1" /><asp:ListItem Value="7" /><asp:ListItem Value="30" /><asp:ListItem Value="365" />

@@ -104,7 +104,7 @@ namespace quatetra.Admin
 
     public string GetIsDiscount(string isDiscount)
     {
-      if (isDiscount=="True")
+      if (isDiscount=="1")
         return("是");
       else
         return("否");

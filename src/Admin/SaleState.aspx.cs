@@ -107,9 +107,9 @@ namespace quatetra.Admin
 			trend.Color = Color.FromArgb(150, 0x48, 0xff, 0xa3);
 			int orderCount;
 			DateTime pointTime;
-			while ((EndTime - StartTime).Days >= 0)
+			while (StartTime <= EndTime)
 			{
-				pointTime = StartTime.AddDays(-1);
+				pointTime = StartTime;
 				orderCount = order.GetOrderCount((EndTime - StartTime).Days);
 				Chart1.Series["OrderAnalysis"].Points.AddXY(pointTime, new object[] { orderCount });
 				trend.Points.AddXY(pointTime, new object[] { orderCount });
@@ -136,9 +136,9 @@ namespace quatetra.Admin
 			trend.Color = Color.FromArgb(150, 0x48, 0xff, 0xa3);
 			decimal sellTotal;
 			DateTime pointTime;
-			while ((EndTime - StartTime).Days >= 0)
+			while (StartTime <= EndTime)
 			{
-				pointTime = StartTime.AddDays(-1);
+				pointTime = StartTime;
 				sellTotal = order.GetSellTotal((EndTime - StartTime).Days);
 				Chart1.Series["SellAnalysis"].Points.AddXY(pointTime, new object[] { sellTotal });
 				trend.Points.AddXY(pointTime, new object[] { sellTotal });

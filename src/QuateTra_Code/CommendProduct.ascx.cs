@@ -78,7 +78,7 @@ namespace quatetra.Modules
 		}
 
 		//会员等级优惠率
-		public int Discount()
+		public decimal Discount()
 		{
 			MemberGroupDB mg=new MemberGroupDB();
 			MemberGroupDetails mgd;
@@ -86,7 +86,7 @@ namespace quatetra.Modules
 				if(WebUtils.CurrentUser.GroupId!="0")
 				{
 					mgd=mg.GetMemberGroupDetails(int.Parse(WebUtils.CurrentUser.GroupId));
-					return int.Parse(mgd.Discount);
+					return decimal.Parse(mgd.Discount);
 				}
 				else return 100;
 			else return 100;

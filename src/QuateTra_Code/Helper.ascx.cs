@@ -28,7 +28,7 @@ namespace quatetra.Modules
 			while(dr.Read())
 			{
 				helpStr+="<td align=center valign=top bgcolor="+bgcolor2+"><table border=0 cellpadding=0 cellspacing=0 width=100%><tr><td align=center bgcolor="+bgcolor3+" height=20>◇ ";
-				string target=(dr["NewWindow"].ToString()=="True")?"_blank":"_self";
+				string target=(dr["NewWindow"].ToString()=="1")?"_blank":"_self";
 				if(dr["Url"].ToString()=="")
 				{
 					helpStr+="<a href='HelpList.aspx?id="+dr["ArticleCategoryID"].ToString()+"' target="+target+">"+dr["CategoryName"].ToString()+"</a></td></tr>";
@@ -39,7 +39,7 @@ namespace quatetra.Modules
 				}
 
 				string target2="_self";
-				if(dr["NewWindow"].ToString()=="True")
+				if(dr["NewWindow"].ToString()=="1")
 					target2="_blank";
 
 				System.Data.OleDb.OleDbDataReader drinfo=ad.GetArticles("",int.Parse(dr["ArticleCategoryID"].ToString()),4,"asc");

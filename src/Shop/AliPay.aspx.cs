@@ -205,7 +205,7 @@ namespace quatetra
 			string strShippingPriceExpress=shippingPriceDB.GetShippingPriceExpression(intAreaID,shippingID);
 			
 			//将相应变量代入表达式计算
-			return shippingPriceDB.CountExpression(product.Weight,product.MemberPrice,1,strShippingPriceExpress);
+			return shippingPriceDB.CountExpression(product.Weight/1000,product.MemberPrice,1,strShippingPriceExpress);
 		}	
 		
 		/// <summary>
@@ -389,7 +389,7 @@ namespace quatetra
 			string strRemark=txtRemark.Text.Trim();
 			decimal decDisTotal=GetDiscountTotal();
 			decimal decOrderTotal=decShippingCost + decDisTotal ;
-			decimal decWeight=product.Weight;
+			decimal decWeight=product.Weight/1000;
 			int intItemCount=1;
 			int intScore=config.MarkUnit==1?product.Score:0;
 			

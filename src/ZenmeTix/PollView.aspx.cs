@@ -138,7 +138,7 @@ namespace quatetra
 							str += "<img src='images/voteBar_m.gif' width="+((200*int.Parse(vot[i].ToString()))/tot).ToString()+" height=20>";
 						str += "<img src='images/voteBar_r.gif'></td><td width=20%>";						
 						if (tot !=0)
-							str = str+string.Format("{0:f2}",(int.Parse(vot[i].ToString())*100)/tot)+"%&nbsp;("+vot[i]+")";
+							str = str+string.Format("{0:f2}",(int.Parse(vot[i].ToString())*100.0)/tot)+"%&nbsp;("+vot[i]+")";
 						else
 							str = str+"0%&nbsp;("+vot[i]+")</td></tr>";
 					}					

@@ -3,7 +3,7 @@
 <form action="Login.aspx" method="post">
 <table>
   <tr><td><%= GetResourceString("LoginAccountRequest") %></td><td><input type="text" name="memberName" size="12"></td></tr>
-  <tr><td><%= GetResourceString("LoginPasswordRequest") %></td><td><input type="password" name="memberPass" size="12"></td></tr>
+  <tr><td>请输入密码</td><td><input type="password" name="memberPass" size="12"></td></tr>
   <tr style="display:<%= hasCode ? "" : "none" %>"><td><img src="CheckCode.aspx" alt=""></td><td><input type="text" name="logincode" size="6"></td></tr>
   <tr><td></td><td><select name="keepLogin">
     <option value="0"><%= GetResourceString("LoginTextKeep1Hour") %></option>

@@ -44,6 +44,7 @@
 </div>
 <uc:Top2LevelNav id="Top2LevelNav1" runat="server" />
 <uc:Bulletin id="Bulletin1" runat="server" />
+<div><%= quatetra.WebUtils.GetAD(1) %></div>
 <table width="100%"><tr>
 <td width="200">
   <uc:LoginForm id="LoginForm1" runat="server" />
@@ -67,6 +68,7 @@
   <div align="right"><a href="ListOther.aspx?Type=hot">更多</a></div>
   <uc:SpecialProduct id="SpecialProduct1" runat="server" />
   <div align="right"><a href="ListOther.aspx?Type=special">更多</a></div>
+  <div><%= quatetra.WebUtils.GetAD(2) %></div>
   <uc:TopSaleProduct id="TopSaleProduct1" runat="server" />
   <uc:CustomProducts id="CustomProducts1" runat="server" />
   <uc:News id="News1" runat="server" />

@@ -1,0 +1,2 @@
+<%@ Page language="c#" AutoEventWireup="false" Inherits="quatetra.TempTrans" %>
+<% Trans("myorders"); %>

@@ -1,0 +1,2 @@
+<%@ Page language="c#" %>
+<% Server.Transfer("OrderPrint.aspx"); %>
