@@ -324,7 +324,7 @@ namespace quatetra.Tests
 			site.Sql("UPDATE Orders SET OrderTime=datetime(date('now','localtime','-19 days'),'+3 hours','+4801 seconds') WHERE OrderID IN (4801,4802,4803)");
 			Browser b = site.Admin();
 			// 30 days back to today, each day once under its own date: the day 19 days ago is the 12th
-			Func<int, string> day = ago => DateTime.Today.AddDays(-ago).Month + "月" + DateTime.Today.AddDays(-ago).Day + "日";
+			Func<int, string> day = ago => DateTime.Today.AddDays(-ago).ToString("M月d日");
 			Page orders = b.Get(Menu(b, "销售统计"));
 			List<string> points = Points(orders, "OrderAnalysis");
 			Assert.Equal(31, points.Count);
