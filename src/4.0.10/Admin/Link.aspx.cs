@@ -24,6 +24,7 @@ namespace quatetra.Admin
 			{
 				Response.Write(WebUtils.ShowMsg("您没有此权限，请向超级管理员申请"));
 				Response.Write(WebUtils.Redirect("Main.aspx"));
+				Response.End();
 			}
 			if (!IsPostBack)
 				Bind();
@@ -60,7 +61,7 @@ namespace quatetra.Admin
 			string url1="";
 			if(logo!="")
 			{
-				url1="<a href='"+url+"' target=_blank><img src='"+logo+"' border='0'></a>";
+				url1="<a href=\""+HttpUtility.HtmlEncode(url)+"\" target=_blank><img src=\""+HttpUtility.HtmlEncode(logo)+"\" border='0'></a>";
 			}
 			return url1;
 		}
