@@ -18,6 +18,7 @@ namespace quatetra.Admin
       {
         Response.Write(WebUtils.ShowMsg("您没有此权限，请向超级管理员申请"));
         Response.Write(WebUtils.Redirect("Main.aspx"));
+        Response.End();
       }
 
       if (!IsPostBack)
@@ -88,6 +89,9 @@ namespace quatetra.Admin
 
       OrderReviewDB reviewDB = new OrderReviewDB();
       reviewDB.DeleteOrderReview(reviewID);
+
+      if (dgReviews.Items.Count==1 && dgReviews.CurrentPageIndex>0)
+        dgReviews.CurrentPageIndex--;
 
       BindReviews();
     }
