@@ -149,6 +149,7 @@ namespace quatetra.Admin
 			}
 			catch
 			{
+				Response.Write(WebUtils.ShowMsg("第" + (index + 1).ToString() + "行产品导入失败，请检查该行数据！"));
 			}
 			return ID;
 		}
