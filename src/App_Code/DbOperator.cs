@@ -18,7 +18,7 @@ namespace quatetra
 			conn=conn.ToLower();
 			server=Cut(conn,"server=");
 			uid=Cut(conn,"uid=");
-			pwd=Cut(conn,"pwd=");
+			pwd=ConfigurationSettings.AppSettings["SQLConnString"].Substring(conn.IndexOf("pwd=")+4,Cut(conn,"pwd=").Length);
 			database=Cut(conn,"database=");
 		}
 
