@@ -69,7 +69,7 @@ namespace quatetra{
 
 
 			try{
-				iReturn = int.Parse(cmd.ExecuteScalar().ToString());
+				iReturn = cmd.ExecuteNonQuery();
 			}
 			catch{
 				iReturn = -1;
