@@ -208,7 +208,9 @@ namespace quatetra
 
             int result = 0;
             OleDBConn.Open();
-            result = int.Parse(OleDBCmd.ExecuteScalar().ToString());
+            object scalar = OleDBCmd.ExecuteScalar();
+            if (scalar != null)
+                result = int.Parse(scalar.ToString());
             OleDBConn.Close();
             return result;
         }
