@@ -196,14 +196,14 @@ namespace quatetra
                         {
                             if (i > CurrentPage - 6 && i < CurrentPage + 5)
                             {
-                                strPageNavi = strPageNavi + "<a href='" + Request.Path + "?" + Request.QueryString.ToString().ToLower().Replace(strSplit + "page=" + Request.QueryString["Page"], "") + strSplit + "Page=" + (i + 1) + "'>" + (i + 1) + "</a>  ";
+                                strPageNavi = strPageNavi + "<a href='" + HttpUtility.HtmlEncode(Request.Path + "?" + Request.QueryString.ToString().ToLower().Replace(strSplit + "page=" + Request.QueryString["Page"], "") + strSplit + "Page=" + (i + 1)).Replace("'", "&#39;") + "'>" + (i + 1) + "</a>  ";
                             }
                         }
                         else
                         {
                             if (i < 10)
                             {
-                                strPageNavi = strPageNavi + "<a href='" + Request.Path + "?" + Request.QueryString.ToString().ToLower().Replace(strSplit + "page=" + Request.QueryString["Page"], "") + strSplit + "Page=" + (i + 1) + "'>" + (i + 1) + "</a>  ";
+                                strPageNavi = strPageNavi + "<a href='" + HttpUtility.HtmlEncode(Request.Path + "?" + Request.QueryString.ToString().ToLower().Replace(strSplit + "page=" + Request.QueryString["Page"], "") + strSplit + "Page=" + (i + 1)).Replace("'", "&#39;") + "'>" + (i + 1) + "</a>  ";
                             }
                         }
                     }
@@ -303,8 +303,8 @@ namespace quatetra
             OleDbDataReader dr = art.GetNews(categoryID, topNumber);
             while (dr.Read())
             {
-                str += " <img src='" + picUrl + "' border=0><a href='NewsDetail.aspx?nid=" + dr["ArticleID"].ToString() + "' title='" + dr["Title"].ToString() + "'>"
-                    + (dr["Title"].ToString().Length > titleNumber ? dr["Title"].ToString().Remove(titleNumber, dr["Title"].ToString().Length - titleNumber) + "..." : dr["Title"].ToString()) + "</a><br>";
+                str += " <img src='" + picUrl + "' border=0><a href='NewsDetail.aspx?nid=" + dr["ArticleID"].ToString() + "' title='" + HttpUtility.HtmlEncode(dr["Title"].ToString()).Replace("'", "&#39;") + "'>"
+                    + HttpUtility.HtmlEncode(dr["Title"].ToString().Length > titleNumber ? dr["Title"].ToString().Remove(titleNumber, dr["Title"].ToString().Length - titleNumber) + "..." : dr["Title"].ToString()) + "</a><br>";
             }
             dr.Close();
 
@@ -336,6 +336,7 @@ namespace quatetra
 				//获得图片原始的高度和宽度
 				int oldh=image.Height;                 
 				int oldw=image.Width;
+				image.Dispose();
 
 				//如果图象的宽度超过指定宽度则按指定宽度进行缩放
 				//如果超出指定高度则按指定高度进行缩放
