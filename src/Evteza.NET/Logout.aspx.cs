@@ -22,7 +22,7 @@ namespace quatetra
 				FormsAuthentication.SignOut(); 
 				Session.Abandon();
 			}
-			if(Request.QueryString["ReturnUrl"]!=null)
+			if(Request.QueryString["ReturnUrl"]!=null && IsLocalUrl(Request.QueryString["ReturnUrl"]))
 			{
 				Response.Redirect(Request.QueryString["ReturnUrl"]);
 			}
@@ -34,6 +34,20 @@ namespace quatetra
 			{
 				Response.Redirect("Default.aspx");
 			}
+		}
+
+		private static bool IsLocalUrl(string url)
+		{
+			if(url.Length==0 || url[0]=='\\' || (url.Length>1 && url[0]=='/' && (url[1]=='/' || url[1]=='\\')))
+				return false;
+			foreach(char c in url)
+			{
+				if(char.IsControl(c) || char.IsWhiteSpace(c))
+					return false;
+			}
+			int end=url.IndexOfAny(new char[]{'/','?','#'});
+			string head=end<0 ? url : url.Substring(0,end);
+			return head.IndexOf(':')<0;
 		}
 
 		#region Web 窗体设计器生成的代码
