@@ -117,6 +117,15 @@ namespace quatetra
         {
             return WebUtils.GetString(str);
         }
+
+        private static bool IsLocalReturnUrl(string url)
+        {
+            string u = url.Trim();
+            Uri parsed;
+            if (u.StartsWith("//") || u.StartsWith("\\") || u.StartsWith("/\\"))
+                return false;
+            return Uri.TryCreate(u, UriKind.Relative, out parsed);
+        }
 		public void BindTopNav()
 		{
 			CategoryDB nav = new CategoryDB();
@@ -190,7 +199,7 @@ namespace quatetra
             if (memberID > 0)
             {
                 Session["CurrentUser"] = member_db.GetMemberDetails(memberID);
-                if (Context.Request["ReturnUrl"] != null)
+                if (Context.Request["ReturnUrl"] != null && IsLocalReturnUrl(Context.Request["ReturnUrl"]))
                     Context.Response.Redirect(Context.Request["ReturnUrl"]);
                 else
                     Context.Response.Redirect("/" + ConfigurationSettings.AppSettings["ShopFolder"] + "Default.aspx");
@@ -235,7 +244,7 @@ namespace quatetra
 						{
 							Session["CurrentUser"] = member_db.GetMemberDetails(memberID);
 							
-                            if (Context.Request["ReturnUrl"] != null)
+                            if (Context.Request["ReturnUrl"] != null && IsLocalReturnUrl(Context.Request["ReturnUrl"]))
                                 Context.Response.Redirect(Context.Request["ReturnUrl"]);
                             else
                                 Context.Response.Redirect("/" + ConfigurationSettings.AppSettings["ShopFolder"] + "Default.aspx");
@@ -277,7 +286,7 @@ namespace quatetra
 					if (memberID > 0)
 					{
 						Session["CurrentUser"] = member_db.GetMemberDetails(memberID);
-						if (Context.Request["ReturnUrl"] != null)
+						if (Context.Request["ReturnUrl"] != null && IsLocalReturnUrl(Context.Request["ReturnUrl"]))
                             Context.Response.Redirect(Context.Request["ReturnUrl"]);
                         else
 						Context.Response.Redirect("/" + ConfigurationSettings.AppSettings["ShopFolder"] + "Default.aspx");
