@@ -871,7 +871,7 @@ public DataSet GetCategorys()
 		public int GetCategoryCount(int catID)
 		{
 			OleDbConnection myConnection = new OleDbConnection(ConnectionString.GetConnectionString2());
-			OleDbCommand myCommand = new OleDbCommand("SELECT count(*) FROM joyocat WHERE 'catid' = " + catID, myConnection);
+			OleDbCommand myCommand = new OleDbCommand("SELECT count(*) FROM joyocat WHERE catid = " + catID, myConnection);
 			myConnection.Open();
 			int intCount = 0;
 			try
@@ -879,6 +879,9 @@ public DataSet GetCategorys()
 				intCount = int.Parse(myCommand.ExecuteScalar().ToString());
 			}
 			catch
+			{
+			}
+			finally
 			{
 				myConnection.Close();
 			}
