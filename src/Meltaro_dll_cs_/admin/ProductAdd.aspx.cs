@@ -80,7 +80,7 @@ namespace quatetra.Admin
 				ProductDB pd = new ProductDB();
 				product = pd.GetProductDetails(int.Parse(Request.QueryString["ProductID"].Trim()));
 			}
-			if (Request.QueryString["product_category_id"] != null)
+			if (Request.QueryString["product_category_id"] != null && !Page.IsPostBack)
 				BindFieldValues(int.Parse(Request.QueryString["product_category_id"]));
 			if (!Page.IsPostBack)
 			{
@@ -475,6 +475,11 @@ namespace quatetra.Admin
 
 				HttpPostedFile file1 = File1.PostedFile;
 				HttpPostedFile file2 = File2.PostedFile;
+				if ((file2.ContentLength > 0 && !IsImageFile(file2.FileName)) || (file1.ContentLength > 0 && !IsImageFile(file1.FileName)))
+				{
+					Response.Write(quatetra.WebUtils.ShowMsg("图片格式不正确"));
+					return;
+				}
 				string prefixName = "product_" + DateTime.Now.ToString("yyyy-MM-dd-hh-mm-ss");
 				string fileName2 = "nopic.gif";
 				string fileName1 = "nopic.gif";
@@ -511,7 +516,7 @@ namespace quatetra.Admin
 
 						if (cbxFromBigPic.Checked)
 						{
-							if (product.ProductImg != "nopic.gif")
+							if (product.ThumbnailImg != "nopic.gif")
 							{
 								try
 								{
@@ -525,7 +530,7 @@ namespace quatetra.Admin
 						}
 						else if (file1.ContentLength > 0)
 						{
-							if (product.ProductImg != "nopic.gif")
+							if (product.ThumbnailImg != "nopic.gif")
 							{
 								try
 								{
@@ -543,7 +548,7 @@ namespace quatetra.Admin
 					{
 						if (file1.ContentLength > 0)
 						{
-							if (product.ProductImg != "nopic.gif")
+							if (product.ThumbnailImg != "nopic.gif")
 							{
 								try
 								{
@@ -756,6 +761,12 @@ namespace quatetra.Admin
 			}
 			catch {}
 		}
+		private bool IsImageFile(string fileName)
+		{
+			string ext = Path.GetExtension(fileName).ToLower();
+			return ext == ".jpg" || ext == ".jpeg" || ext == ".gif" || ext == ".png" || ext == ".bmp";
+		}
+
 		// Saves a resized copy of an image
 		private void GetThumbnailImage(int width, string originalFilename, string strGoodFile)
 		{
