@@ -11,6 +11,8 @@ namespace quatetra
 	/// </summary>
 	public class OrderDB
 	{
+		private static readonly object orderIdLock=new object();
+
 		public OrderDB()
 		{
 		}
@@ -158,9 +160,12 @@ namespace quatetra
 		{
 			OleDbConnection myConnection=new OleDbConnection(ConnectionString.GetConnectionString());
 			myConnection.Open();
+			int orderID;
+			lock(orderIdLock)
+			{
 			OleDbCommand myCommand=new OleDbCommand("SELECT Max(OrderID) + 1 FROM Orders",myConnection);
 			string temp=myCommand.ExecuteScalar().ToString();
-			int orderID=int.Parse(temp==""?"1":temp);
+			orderID=int.Parse(temp==""?"1":temp);
 
 			ConfigDB cfg=new ConfigDB();
 			string numberRule=cfg.GetOrderNumberRule(1);
@@ -169,6 +174,7 @@ namespace quatetra
 			OleDbCommand addOrderCmd=new OleDbCommand("INSERT INTO Orders (OrderID,MemberID,OrderTime,ShipTime,BuyerName,BuyerPhone,BuyerEmail,BuyerAddress,BuyerPostalcode,ReceiverName,ReceiverPhone,ReceiverEmail,ReceiverAddress,ReceiverPostalcode,Remark,TotalPrice,ProductPrice,CustomItemPrice,Discount,ShipPrice,AdvancePayment,PaymentType,ShippingType,Score,Weight,Quantity,NeedInvoice,InvoiceHead,IsCancelled,IsConfirmed,PayStatus,ShippingStatus,IsFinished,LastModify,OrderNo) VALUES (" + orderID + "," + memberID + ",'" + orderTime + "','" + shipTime + "','" + buyerName.Replace("'","''") + "','" + buyerPhone.Replace("'","''") + "','" + buyerEmail.Replace("'","''") + "','" + buyerAddress.Replace("'","''") + "','" + buyerPostalcode.Replace("'","''") + "','" + receiverName.Replace("'","''") + "','" + receiverPhone.Replace("'","''") + "','" + receiverEmail.Replace("'","''") + "','" + receiverAddress.Replace("'","''") + "','" + receiverPostalcode.Replace("'","''") + "','" + remark.Replace("'","''") + "'," + totalPrice + "," + productPrice + "," + customItemPrice + ",?," + shipPrice + "," + advancePayment + "," + paymentType + "," + shippingType + "," + score + "," + weight + "," + quantity + "," + (needInvoice?"1":"0") + ",'" + invoiceHead.Replace("'","''") + "'," + (isCancelled?"1":"0") + "," + (isConfirmed?"1":"0") + "," + payStatus + "," + shippingStatus + "," + (isFinished?"1":"0") + ",0,'" + orderNo.Replace("'","''") + "')",myConnection);
 			addOrderCmd.Parameters.AddWithValue("@Discount",discount ?? "");
 			addOrderCmd.ExecuteNonQuery();
+			}
 
 			if(orderType==1)
 			{
@@ -178,6 +184,7 @@ namespace quatetra
 				{
 					AddOrderProduct(orderID,shoppingCart.GetInt32(0),shoppingCart.GetString(26),shoppingCart.GetInt32(25),shoppingCart.GetDecimal(8),shoppingCart.GetDecimal(8)*shoppingCart.GetInt32(25),myOrder.GetRecordItemPrice(shoppingCart.GetString(26)),"",false,false,false,false,(shoppingCart.GetValue(24).ToString()=="1"?true:false),shoppingCart.GetString(1));
 				}
+				shoppingCart.Close();
 				myOrder.ClearCart(cartID);
 			}
 			myConnection.Close();
