@@ -30,15 +30,30 @@ namespace quatetra.Modules {
             System.Data.OleDb.OleDbDataReader dr = ld.GetLinks("pass", 1);
             while (dr.Read()) {
                 if (dr["Logo"].ToString() != "")
-                    links += "<a href='" + dr["Url"].ToString() + "' target=_blank title='" + dr["Remark"].ToString() + "'><img src='" + dr["Logo"].ToString() + "' border='0' hight=" + config.LinkLogoHeight + " width=" + config.LinkLogoWidth + "></a><br>";
+                    links += "<a href='" + Enc(SafeUrl(dr["Url"].ToString())) + "' target=_blank title='" + Enc(dr["Remark"].ToString()) + "'><img src='" + Enc(SafeUrl(dr["Logo"].ToString())) + "' border='0' hight=" + config.LinkLogoHeight + " width=" + config.LinkLogoWidth + "></a><br>";
                 else
-                    links += "<a href='" + dr["Url"].ToString() + "' target=_blank title='" + dr["Remark"].ToString() + "'>" + dr["Name"].ToString() + "</a><br>";
+                    links += "<a href='" + Enc(SafeUrl(dr["Url"].ToString())) + "' target=_blank title='" + Enc(dr["Remark"].ToString()) + "'>" + Enc(dr["Name"].ToString()) + "</a><br>";
             }
             dr.Close();
             links += "</td></tr></table></marquee>";
             return links;
 
         }
+        private static string Enc(string s) {
+            return HttpUtility.HtmlEncode(s).Replace("'", "&#39;");
+        }
+
+        private static string SafeUrl(string url) {
+            string u = url.Trim();
+            int colon = u.IndexOf(':');
+            if (colon < 0) return u;
+            int stop = u.IndexOfAny(new char[] { '/', '?', '#' });
+            if (stop >= 0 && stop < colon) return u;
+            string scheme = u.Substring(0, colon).ToLowerInvariant();
+            if (scheme == "http" || scheme == "https" || scheme == "ftp" || scheme == "mailto") return u;
+            return "#";
+        }
+
         public string GetTitlePic(string picMember, string title) {
             string pic;
             if (picMember.Trim() != "") {
