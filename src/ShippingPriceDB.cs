@@ -45,6 +45,8 @@ namespace quatetra
 
 			codes.Append("{\n");     
 
+			codes.Append("        private  static  double  ceil(double  v)  {  return  System.Math.Ceiling(v  -  0.000001);  }\n");     
+
 			codes.Append("        public  object  "  +  funcName  +  "()\n");     
 
 			codes.Append("        {\n");     
