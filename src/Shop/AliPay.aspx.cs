@@ -57,6 +57,7 @@ namespace quatetra
 			{
 				Response.Write(WebUtils.ShowMsg("该商品不存在"));
 				Response.Write(WebUtils.Redirect("Default.aspx"));
+				Response.End();
 			}
 
 			if(!Page.IsPostBack)
