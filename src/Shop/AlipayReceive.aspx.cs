@@ -84,7 +84,7 @@ namespace quatetra
 		{
 			//订单验证没有必要过滤没有空格
 			string strTemp="";
-			if(Str!="")
+			if(Str!=null && Str!="")
 			{
 				strTemp=Str.Replace(";","");
 				strTemp=strTemp.Replace("'","");
