@@ -60,6 +60,7 @@ namespace quatetra.Admin
 				dtLink.Rows.Add(dr1);
 				i++;
 			}
+			dr.Close();
 		
 			for(int k=0; k<iNum-i; k++)
 			{
