@@ -152,82 +152,82 @@ namespace quatetra
 
 //Module Templates
 //loginfrom
-				case "modulesLoginForm":
+				case "modulesloginform":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/LoginForm.aspx");
 					break;
 
 //newproduct
-				case "modulesNewProduct":
+				case "modulesnewproduct":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/NewProduct.aspx");
 					break;
 
 //bulletin
-				case "modulesBulletin":
+				case "modulesbulletin":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/Bulletin.aspx");
 					break;
 				
 //catnav
-				case "modulesCatNav":
+				case "modulescatnav":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/CatNav.aspx");
 					break;
 
 //commendproduct
-				case "modulesCommendProduct":
+				case "modulescommendproduct":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/CommendProduct.aspx");
 					break;
 
 //header
-				case "modulesHeader":
+				case "modulesheader":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/Header.aspx");
 					break; 
 
 //helper
-				case "modulesHelper"	:
+				case "moduleshelper"	:
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/Helper.aspx");
 					break; 
 
 //hotproduct
-				case "modulesHotProduct":
+				case "moduleshotproduct":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/HotProduct.aspx");
 					break; 
 
 //leftnav
-				case "modulesLeftNav":
+				case "modulesleftnav":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/LeftNav.aspx");
 					break; 
 
 //link
-				case "modulesLink":
+				case "moduleslink":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/Link.aspx");
 					break; 
 
 //membermenu
-				case "modulesMemberMenu":
+				case "modulesmembermenu":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/MemberMenu.aspx");
 					break; 
 
 //navbar
-				case "modulesNavBar":
+				case "modulesnavbar":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/NavBar.aspx");
 					break; 
 
 //newslist
-				case "modulesNewsList":
+				case "modulesnewslist":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/NewsList.aspx");
 					break; 
 
 //poll
-				case "modulesPoll":
+				case "modulespoll":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/Poll.aspx");
 					break; 
 
 //smallcart
-				case "modulesSmallCart":
+				case "modulessmallcart":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/SmallCart.aspx");
 					break; 
 
 //leftnav with topcat
-				case "modulesLeftNavTop2Level":
+				case "modulesleftnavtop2level":
 					Server.Execute("Template/"  + TemplateFolder +  "/Modules/LeftNavTop2Level.aspx");
 					break; 
 
