@@ -213,7 +213,7 @@ namespace quatetra
 				DataTable dt=news.SearchNews("",categoryID,topNumber,criteria).Tables[0];
 				for(int i=0;i<dt.Rows.Count;i++)
 				{
-					content+=image=="<tr><td>"?" ":"<tr><td><img src='images/"+image+"'> ";
+					content+=image==""?"<tr><td>":"<tr><td><img src='images/"+image+"'> ";
 					string title=dt.Rows[i][1].ToString();
 					if(tlen!=0)
 						if(title.Length>tlen)
