@@ -287,7 +287,13 @@ namespace MeltaRo.Utility
 				connExamples.Close();
 			}
 
-			HttpContext.Current.Cache.Remove("SystemConfig");
+			HttpContext.Current.Cache.Remove("ShopConfig");
+			System.Collections.Generic.List<string> cacheKeys = new System.Collections.Generic.List<string>();
+			foreach (System.Collections.DictionaryEntry entry in HttpContext.Current.Cache)
+				if (entry.Key.ToString().StartsWith("SystemConfig-"))
+					cacheKeys.Add(entry.Key.ToString());
+			foreach (string cacheKey in cacheKeys)
+				HttpContext.Current.Cache.Remove(cacheKey);
 			return result;
 		}
 		/// <summary>
