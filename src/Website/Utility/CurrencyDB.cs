@@ -85,7 +85,7 @@ namespace MeltaRo.Utility
 							+ ",'" + name.Replace("'","''")
 							+ "','" + code.Replace("'","''")
 							+ "','" + sign.Replace("'","''")
-							+ "'," + rate
+							+ "'," + rate.ToString(System.Globalization.CultureInfo.InvariantCulture)
 							+ "," + (isDefault?"1":"0") + ")";
 			OleDbCommand orcCommandx = new OleDbCommand(strSql, orcConn);
 			try
@@ -112,7 +112,7 @@ namespace MeltaRo.Utility
 							+ "	[Name] = '" + name.Replace("'","''")
 							+ "',Code = '" + code.Replace("'","''")
 							+ "',Sign = '" + sign.Replace("'","''")
-							+ "',Rate = " + rate
+							+ "',Rate = " + rate.ToString(System.Globalization.CultureInfo.InvariantCulture)
 							+ ",IsDefault = " + (isDefault?"1":"0")
 							+ " WHERE CurrencyID = " + currencyID;
 			OleDbCommand orcCommand = new OleDbCommand(strSql, orcConn);
