@@ -61,7 +61,7 @@ namespace quatetra
 			//在商户管理平台上的【MD5私钥】文本框中填写的内容
 			//而不是网银平台登陆密钥
 			
-			string md5_str = v_oid+v_pstatus+v_amount+v_moneytype+"test";
+			string md5_str = v_oid+v_pstatus+v_amount+v_moneytype+System.Configuration.ConfigurationSettings.AppSettings["PayOnlineMD5Key"];
 						
 			bool md5Result = MD5Util.verifyMD5(md5_str,v_md5str);
 			int msg;
