@@ -141,6 +141,7 @@ namespace quatetra
 
             private System.IO.Stream _sink;
             private long _position;
+            private System.Text.Decoder _decoder = System.Text.Encoding.GetEncoding(936).GetDecoder();
 
             public G2B5Filter(System.IO.Stream sink)
             {
@@ -222,7 +223,9 @@ namespace quatetra
             {
                 System.Text.Encoding ec = System.Text.Encoding.GetEncoding(936);
 
-                string strOriginalBody = ec.GetString(buffer, offset, count);
+                char[] chars = new char[_decoder.GetCharCount(buffer, offset, count)];
+                _decoder.GetChars(buffer, offset, count, chars, 0);
+                string strOriginalBody = new string(chars);
 
                 for (int i = 0; i < strOriginalBody.Length; i++)
                 {
@@ -257,7 +260,7 @@ namespace quatetra
             {
                 if (EncodingStyle == "zh-tw")
                 {
-                    thisPage.Response.ContentEncoding = System.Text.Encoding.GetEncoding("BIG5");
+                    thisPage.Response.ContentEncoding = System.Text.Encoding.GetEncoding(936);
                     thisPage.Response.Filter = new G2B5Filter(thisPage.Response.Filter);
                     thisPage.Response.Charset = "BIG5";
                 }
@@ -327,6 +330,17 @@ namespace quatetra
 
             return ret.Substring(8, 16);
 
+        }
+
+        private static string BuildAccessConnectionString(string relativePath)
+        {
+            string baseDir = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory);
+            if (!baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                baseDir += Path.DirectorySeparatorChar;
+            string fullPath = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + relativePath);
+            if (!fullPath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase) || fullPath.IndexOf(';') >= 0)
+                throw new ArgumentException("relativePath");
+            return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + fullPath;
         }
 
         override protected void OnInit(EventArgs e)
@@ -501,19 +515,19 @@ namespace quatetra
             string filePath2 = this.txtAccessFile2.Text.Trim();
 
             string sSchema = "";
-            OleDbConnection connAccess = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + AppDomain.CurrentDomain.BaseDirectory + filePath1);
+            OleDbConnection connAccess = new OleDbConnection(BuildAccessConnectionString(filePath1));
             connAccess.Open();
 
             DataTable dtbl = connAccess.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Tables, new object[] { null, null, null, null });
             foreach (DataRow dr in dtbl.Rows)
             {
                 string tbl_name = dr["TABLE_NAME"].ToString();
-                sSchema += "<b>" + tbl_name + "</b><br>";
+                sSchema += "<b>" + HttpUtility.HtmlEncode(tbl_name) + "</b><br>";
 
                 // 填入这个Table底下的栏位资讯  
                 DataTable dtbl_c = connAccess.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Columns, new object[] { null, null, tbl_name, null });
                 foreach (DataRow dr_c in dtbl_c.Rows)
-                    sSchema += dr_c["COLUMN_NAME"].ToString() + "<br>";
+                    sSchema += HttpUtility.HtmlEncode(dr_c["COLUMN_NAME"].ToString()) + "<br>";
             }
             this.lblSchema1.Text = sSchema;
 
@@ -521,19 +535,19 @@ namespace quatetra
             connAccess.Close();
 
             sSchema = "";
-            OleDbConnection connAccess2 = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + AppDomain.CurrentDomain.BaseDirectory + filePath2);
+            OleDbConnection connAccess2 = new OleDbConnection(BuildAccessConnectionString(filePath2));
             connAccess2.Open();
 
             DataTable dtbl2 = connAccess2.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Tables, new object[] { null, null, null, null });
             foreach (DataRow dr in dtbl2.Rows)
             {
                 string tbl_name = dr["TABLE_NAME"].ToString();
-                sSchema += "<b>" + tbl_name + "</b><br>";
+                sSchema += "<b>" + HttpUtility.HtmlEncode(tbl_name) + "</b><br>";
 
                 // 填入这个Table底下的栏位资讯  
                 DataTable dtbl_c = connAccess2.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Columns, new object[] { null, null, tbl_name, null });
                 foreach (DataRow dr_c in dtbl_c.Rows)
-                    sSchema += dr_c["COLUMN_NAME"].ToString() + "<br>";
+                    sSchema += HttpUtility.HtmlEncode(dr_c["COLUMN_NAME"].ToString()) + "<br>";
             }
             this.lblSchema2.Text = sSchema;
 
@@ -549,7 +563,7 @@ namespace quatetra
             string upfile = this.txtUPFile.Text.Trim();
 
             // 組建存取資料的 connection 類別物件, 這裡使用Access檔案
-            OleDbConnection myConnection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + AppDomain.CurrentDomain.BaseDirectory + upfile);
+            OleDbConnection myConnection = new OleDbConnection(BuildAccessConnectionString(upfile));
 
             // 組建存取資料表的 command 類別物件
             OleDbDataAdapter myCommand = new OleDbDataAdapter("SELECT * FROM [Member]", myConnection);
