@@ -7,6 +7,8 @@ namespace quatetra
 	
 	public class ShoppingCartDB
 	{
+		private static readonly object recordIdLock = new object();
+
 		//执行sql,返回OleDbDataReader对象
 		public OleDbDataReader TestSql(string sql)
 		{
@@ -79,13 +81,17 @@ namespace quatetra
 			}
 			else
 			{
+				int RecordID;
+				lock(recordIdLock)
+				{
 				OleDbCommand myCmdMaxRecordId = new OleDbCommand("SELECT Max(RecordID) + 1 FROM ShoppingCart",myConnection);
 				string strMax = myCmdMaxRecordId.ExecuteScalar().ToString();
-				int RecordID =int.Parse(strMax==""?"1":strMax.ToString());
+				RecordID =int.Parse(strMax==""?"1":strMax.ToString());
 				OleDbCommand myCmd = new OleDbCommand("INSERT INTO ShoppingCart (RecordID,CartID,Quantity,ProductID,Items,AddTime) VALUES (" +RecordID+ ",?," + quantity + "," + productID + ",?,'"+ addTime + "')",myConnection);
 				myCmd.Parameters.AddWithValue("?", cartID);
 				myCmd.Parameters.AddWithValue("?", strItems);
 				myCmd.ExecuteScalar();
+				}
 
 				if(strItems.Length>0) //对于定制的条目购物车的子表数据
 				{
@@ -392,6 +398,7 @@ namespace quatetra
 			}
 			catch
 			{
+				myConnection.Close();
 				return 0;
 			}
 		}
