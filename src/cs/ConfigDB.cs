@@ -276,6 +276,17 @@ namespace quatetra
                 myConnection.Close();	
             }
             HttpContext.Current.Cache.Remove("SystemConfig");
+            System.Collections.Generic.List<string> cacheKeys = new System.Collections.Generic.List<string>();
+            foreach (System.Collections.DictionaryEntry entry in HttpContext.Current.Cache)
+            {
+                string cacheKey = entry.Key.ToString();
+                if (cacheKey.StartsWith("SystemConfig-"))
+                    cacheKeys.Add(cacheKey);
+            }
+            foreach (string cacheKey in cacheKeys)
+            {
+                HttpContext.Current.Cache.Remove(cacheKey);
+            }
             return result;
         }
 
