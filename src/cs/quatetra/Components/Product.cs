@@ -144,10 +144,12 @@ namespace quatetra
 			switch(type.Trim())
 			{
                 case "Commend":
-					strSQL += " and IsCommend = 1 Order By Sort";
+					strSQL += " and IsCommend = 1";
+					orderBy = " Order By Sort";
 					break;
                 case "Hot":
-					strSQL += " and IsHot = 1 Order By Sort";
+					strSQL += " and IsHot = 1";
+					orderBy = " Order By Sort";
 					break;
 				case "SpecialOffer":
 					strSQL += " and IsSpecialOffer = 1 ";
@@ -189,10 +191,12 @@ namespace quatetra
 			switch(type.Trim())
 			{
                 case "Commend":
-					strSQL += " and IsCommend = 1 Order By Sort";
+					strSQL += " and IsCommend = 1";
+					orderBy = " Order By Sort";
 					break;
                 case "Hot":
-					strSQL += " and IsHot = 1 Order By Sort";
+					strSQL += " and IsHot = 1";
+					orderBy = " Order By Sort";
 					break;
 				case "SpecialOffer":
 					strSQL += " and IsSpecialOffer = 1 ";
