@@ -204,9 +204,13 @@ namespace quatetra.Admin
 
 		private void btnSave_Click(object sender, System.EventArgs e)
 		{
-			if(this.txtSiteName.Text==""||this.txtProductPageSize.Text==""||this.txtLinkLogoHeight.Text==""||this.txtLinkLogoWidth.Text==""||this.txtBulletinSizeInIndex.Text==""||this.txtCommendProductSizeInIndex.Text==""||this.txtHotProductSizeInIndex.Text==""||this.txtNewProductSizeInIndex.Text==""||this.txtDiscountProductSizeInIndex.Text=="")
+			if(this.txtSiteName.Text==""||this.txtCacheTime.Text.Trim()==""||this.txtProductPageSize.Text==""||this.txtLinkLogoHeight.Text==""||this.txtLinkLogoWidth.Text==""||this.txtBulletinSizeInIndex.Text==""||this.txtCommendProductSizeInIndex.Text==""||this.txtHotProductSizeInIndex.Text==""||this.txtNewProductSizeInIndex.Text==""||this.txtDiscountProductSizeInIndex.Text=="")
 			{
 				Response.Write(WebUtils.ShowMsg("带*项必须填写"));
+			}
+			else if(!AllInts(this.txtCacheTime,this.txtLinkLogoWidth,this.txtLinkLogoHeight,this.txtProductPageSize,this.txtBulletinSizeInIndex,this.txtNewProductSizeInIndex,this.txtHotProductSizeInIndex,this.txtCommendProductSizeInIndex,this.txtDiscountProductSizeInIndex))
+			{
+				Response.Write(WebUtils.ShowMsg("数字项必须填写整数"));
 			}
 			else
 			{
@@ -282,6 +286,19 @@ namespace quatetra.Admin
 			}
 			catch{}
 		}		
+
+		private bool AllInts(params TextBox[] boxes)
+		{
+			int n;
+			foreach(TextBox box in boxes)
+			{
+				if(!int.TryParse(box.Text.Trim(),out n))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
 
 		private bool IncludeInList(string text)
 		{
