@@ -198,7 +198,10 @@ namespace quatetra.Admin
 			int ShippingID=int.Parse(key[1]);
 			ShippingPriceDB shippingPriceDB=new ShippingPriceDB();
 			TextBox txtExpression=(TextBox)dgShippingPrice.Items[e.Item.ItemIndex].FindControl("txtExpression");						
-			shippingPriceDB.UpdateShippingPrice(ShippingAreaID,ShippingID,txtExpression.Text);
+			if(CheckExpression(txtExpression.Text))
+				shippingPriceDB.UpdateShippingPrice(ShippingAreaID,ShippingID,txtExpression.Text);
+			else
+				Response.Write("公式<font color=red>"+Server.HtmlEncode(txtExpression.Text)+"</font>不符合要求，此记录没有更新<br>");
 		}
 	}
 }
