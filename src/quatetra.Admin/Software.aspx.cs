@@ -181,6 +181,8 @@ namespace quatetra.Admin
 			int SoftID=int.Parse(dgSoftwareList.DataKeys[e.Item.ItemIndex].ToString());
 			SoftInfoDB softDB=new SoftInfoDB();
 			softDB.DeleteSoftInfo(SoftID);
+			if(dgSoftwareList.Items.Count==1 && dgSoftwareList.CurrentPageIndex>0)
+				dgSoftwareList.CurrentPageIndex--;
 			SearchSoftware();
 		}
 
