@@ -66,6 +66,8 @@ namespace quatetra.Admin
 					txtAuthorWebsite.Text = softInfo.SoftFrom;
 					txtAuthorEmail.Text = softInfo.AuthorEmail;
 					txtRegisterUrl.Text = softInfo.RegURL;
+					txtImages.Text = softInfo.Images;
+					txtLogo.Text = softInfo.SoftViewImg;
 					cbxCommend.Checked = softInfo.IsCommend;
 					cbxTop.Checked = softInfo.IsTop;
 					//下载链接数
