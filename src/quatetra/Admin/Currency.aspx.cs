@@ -27,6 +27,7 @@ namespace quatetra.Admin
 			{
 				Response.Write(WebUtils.ShowMsg("您没有此权限，请向超级管理员申请"));
 				Response.Write(WebUtils.Redirect("Main.aspx"));
+				Response.End();
 			}
 			if (!IsPostBack && Request.QueryString["Action"]!=null)
 			{
@@ -42,7 +43,8 @@ namespace quatetra.Admin
 					case "Modify":
 						lblAction.Text="货币修改";
 						CurrencyDetails currency=currencyDB.GetCurrencyDetails(int.Parse(Request.QueryString["CID"].Trim()));
-						this.ddlName.SelectedValue=currency.Code;
+						if (this.ddlName.Items.FindByValue(currency.Code)!=null)
+							this.ddlName.SelectedValue=currency.Code;
 						txtCode.Text=currency.Code;
 						txtSign.Text=currency.Sign;
 						txtRate.Text=currency.Rate.ToString();
