@@ -33,6 +33,7 @@ namespace quatetra.Admin
 			{
 				Response.Write(WebUtils.ShowMsg("您没有此权限，请向超级管理员申请"));
 				Response.Write(WebUtils.Redirect("Main.aspx"));
+				Response.End();
 			}
 
 			if (!IsPostBack)	
@@ -59,6 +60,8 @@ namespace quatetra.Admin
 		{
 			System.Data.DataTable dt = memberDB.GetMembers(txtKeyword.Text.Trim(), ddlSearch.SelectedItem.Value, ddlGroup.SelectedItem.Value).Tables[0];
 
+			int lastPage = Math.Max((dt.Rows.Count + dgList.PageSize - 1) / dgList.PageSize - 1, 0);
+			if (dgList.CurrentPageIndex > lastPage) dgList.CurrentPageIndex = lastPage;
 			dgList.DataSource = dt;
 			dgList.DataBind();
 
