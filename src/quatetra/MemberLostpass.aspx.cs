@@ -133,7 +133,7 @@ namespace quatetra
 
 		private void btnSend_Click(object sender, System.EventArgs e)
 		{
-			if(txtAnswer.Text.Trim()==Session["LostPWAnswer"].ToString())
+			if(Session["LostPWAnswer"]!=null && txtAnswer.Text.Trim()==Session["LostPWAnswer"].ToString())
 			{
 				try
 				{
