@@ -12,6 +12,8 @@ namespace quatetra
 
             OleDbConnection myConnection = new OleDbConnection(ConnectionString.GetConnectionString());
             myConnection.Open();
+            try
+            {
 
             string condition = "";
             if (catID != 0)
@@ -35,9 +37,13 @@ namespace quatetra
 
             DataSet myDataset = new DataSet();
             myda.Fill(myDataset, "News");
-            myConnection.Close();
 
             return myDataset;
+            }
+            finally
+            {
+                myConnection.Close();
+            }
 
         }
 
