@@ -22,6 +22,7 @@ namespace quatetra.Admin
 			{
 				Page.Response.Write(WebUtils.ShowMsg("您没有此权限，请向超级管理员申请"));
 				Page.Response.Write(WebUtils.Redirect("Main.aspx"));
+				Page.Response.End();
 			}
 			if(!Page.IsPostBack)
 			{
