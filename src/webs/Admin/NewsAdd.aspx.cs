@@ -132,6 +132,12 @@ namespace quatetra.Admin
 			HttpPostedFile hpf = File1.PostedFile;
 			if( hpf.ContentLength > 0)
 			{
+				string ext = System.IO.Path.GetExtension(hpf.FileName).ToLower();
+				if (Array.IndexOf(new string[] {".jpg", ".jpeg", ".gif", ".png", ".bmp"}, ext) < 0)
+				{
+					Response.Write(WebUtils.ShowMsg("请上传图片文件"));
+					return;
+				}
 				images=DateTime.Now.ToString("yyMMddhhmmss") + System.IO.Path.GetFileName(hpf.FileName); 
 				File1.PostedFile.SaveAs(Server.MapPath("../" + config.Path + "Upload/uploadfiles/") + images);
 			}
