@@ -23,6 +23,7 @@ namespace quatetra
 					{
 						Response.Write(GetResourceString("MsgPleaseSignInFirst"));
 						Response.Write(WebUtils.Redirect("/"+ConfigurationSettings.AppSettings["ShopFolder"]+"Default.aspx"));
+						Response.End();
 					}
 				}
 
