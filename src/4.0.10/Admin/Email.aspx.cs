@@ -23,6 +23,7 @@ namespace quatetra.Admin
 		
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			config=new ConfigDB().GetSystemConfig();
 			ftbContent.ImageGalleryPath = ConfigurationSettings.AppSettings["VirtualDir"] + config.Path + "upload/uploadfiles";
 
 			AdminDB adminDB = new AdminDB();

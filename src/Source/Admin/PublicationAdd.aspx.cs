@@ -22,6 +22,7 @@ namespace quatetra.Admin
         private ArticleDB articleDB = new ArticleDB();
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			config = new ConfigDB().GetSystemConfig();
 			ftbContent.ImageGalleryPath = ConfigurationSettings.AppSettings.Get("VirtualDir") + config.Path + "upload/uploadfiles";
 			AdminDB a=new AdminDB();
 			if (a.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power.IndexOf("Publication")<0)

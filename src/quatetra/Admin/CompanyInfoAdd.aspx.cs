@@ -23,6 +23,7 @@ namespace quatetra.Admin
 
         private void Page_Load(object sender, System.EventArgs e)
         {
+            config = new ConfigDB().GetSystemConfig();
             ftbContent.ImageGalleryPath = System.Configuration.ConfigurationSettings.AppSettings["VirtualDir"] + config.Path + "upload/uploadfiles";
             if (!IsPostBack)
             {

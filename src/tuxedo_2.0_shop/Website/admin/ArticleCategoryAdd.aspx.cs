@@ -21,6 +21,7 @@ namespace quatetra.Admin
 		public ConfigDetails config = new ConfigDetails();
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			config = new ConfigDB().GetSystemConfig();
 			ftbAD.ImageGalleryPath =  System.Configuration.ConfigurationSettings.AppSettings["VirtualDir"] + config.Path + "upload/uploadfiles";
 			AdminDB ad = new AdminDB();
 			if(ad.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power.IndexOf("ArticleCategory") < 0){

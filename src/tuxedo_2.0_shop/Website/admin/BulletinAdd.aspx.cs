@@ -20,6 +20,7 @@ namespace quatetra.Admin
 		public ConfigDetails config = new ConfigDetails();
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			config = new ConfigDB().GetSystemConfig();
 			ftbContent.ImageGalleryPath =  System.Configuration.ConfigurationSettings.AppSettings["VirtualDir"] + config.Path + "upload/uploadfiles";
 			AdminDB ad = new AdminDB();
 			if(ad.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power.IndexOf("Bulletin") < 0){
