@@ -267,12 +267,16 @@ namespace quatetra
 		{
 			OleDbConnection myConnection=new OleDbConnection(ConnectionString.GetConnectionString());
 			myConnection.Open();
+			int orderProductID;
+			lock(orderIdLock)
+			{
 			OleDbCommand myCommand=new OleDbCommand("SELECT Max(OrderProductID) + 1 FROM OrderProduct",myConnection);
 			string temp=myCommand.ExecuteScalar().ToString();
-			int orderProductID=int.Parse(temp==""?"1":temp.ToString());
+			orderProductID=int.Parse(temp==""?"1":temp.ToString());
 
 			OleDbCommand addOrderProductCmd=new OleDbCommand("INSERT INTO OrderProduct (OrderProductID,OrderID,ProductID,Items,Quantity,UnitPrice,SubPrice,ItemsPrice,Remark,IsConfirmed,IsPayed,IsShipped,IsFinished,IsDiscount,ProductName) VALUES (" + orderProductID + "," + orderID + "," + productID + ",'" + items.Replace("'","''") + "'," + quantity + "," + unitPrice + "," + subPrice + "," + itemsPrice + ",'" + remark.Replace("'","''") + "'," + (isConfirmed?"1":"0") + "," + (isPayed?"1":"0") + "," + (isShipped?"1":"0") + "," + (isFinished?"1":"0") + "," + (isDiscount?"1":"0") + ",'"+ productName.Replace("'","''") + "')",myConnection);
 			addOrderProductCmd.ExecuteNonQuery();
+			}
 			//文本定制商品价格
 			if(items.Length>0)
 			{
@@ -305,13 +309,17 @@ namespace quatetra
 		{
 			OleDbConnection myConnection=new OleDbConnection(ConnectionString.GetConnectionString());
 			myConnection.Open();
+			int orderProductItemID;
+			lock(orderIdLock)
+			{
 			OleDbCommand myCommand=new OleDbCommand("SELECT Max(OrderProductItemID) + 1 FROM OrderProductItem",myConnection);
 			string temp=myCommand.ExecuteScalar().ToString();
-			int orderProductItemID=int.Parse(temp==""?"1":temp.ToString());
+			orderProductItemID=int.Parse(temp==""?"1":temp.ToString());
 
 			OleDbCommand addOrderProductItemCmd=new OleDbCommand("INSERT INTO OrderProductItem (OrderProductItemID,OrderProductID,Quantity,FieldItemID,FieldItemName,ItemPrice,AddTime) VALUES (" + orderProductItemID + "," + orderProductID + "," + quantity + "," + fieldItemID + ",?," + itemPrice + ",'" + addTime + "')",myConnection);
 			addOrderProductItemCmd.Parameters.AddWithValue("@FieldItemName",fieldItemName ?? "");
 			addOrderProductItemCmd.ExecuteNonQuery();
+			}
 			myConnection.Close();
 			return orderProductItemID;
 		}

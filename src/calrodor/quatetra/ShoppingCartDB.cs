@@ -118,12 +118,15 @@ namespace quatetra
 			OleDbConnection myConnection = new OleDbConnection(ConnectionString.GetConnectionString());
 			myConnection.Open();
 
+			lock(recordIdLock)
+			{
 			OleDbCommand myCmdMaxRecordId = new OleDbCommand("SELECT Max(ItemID) + 1 FROM ShoppingCartProductItems",myConnection);
 			string strMax = myCmdMaxRecordId.ExecuteScalar().ToString();
 			int ItemID =int.Parse(strMax==""?"1":strMax.ToString());
 
 			OleDbCommand myCmd = new OleDbCommand("INSERT INTO ShoppingCartProductItems (ItemID,RecordID,Quantity,FieldItemID,AddTime)" + " VALUES (" + ItemID + "," + recordID + "," + quantity + "," + fieldItemID + ",'" + DateTime.Now.ToString() + "')",myConnection);
 			myCmd.ExecuteNonQuery();
+			}
 
 			myConnection.Close();
 		}
