@@ -413,6 +413,8 @@ namespace quatetra
 		{
 			OleDbConnection myConnection = new OleDbConnection(ConnectionString.GetConnectionString());
 			myConnection.Open();
+			try
+			{
 			String commandString="";
 			if(catID!=0)
 			{
@@ -423,8 +425,12 @@ namespace quatetra
 				commandString = "SELECT CategoryID FROM News_Category";
 			OleDbCommand newsCommand = new OleDbCommand("SELECT COUNT(*) FROM News_Article WHERE CategoryID in ("+commandString+")",myConnection);
 			int result = (int)newsCommand.ExecuteScalar();
-			myConnection.Close();
 			return result;
+			}
+			finally
+			{
+				myConnection.Close();
+			}
 		}
 
 	}

@@ -24,6 +24,8 @@ namespace quatetra
 			string top = topNum != 0 ? " Top " + topNum + " " : "";
 			OleDbConnection myConnection = new OleDbConnection(ConnectionString.GetConnectionString());
 			myConnection.Open();
+			try
+			{
 			string sql = "";
 			if (catID!=0)
 			{
@@ -41,9 +43,13 @@ namespace quatetra
 			myCommand2.SelectCommand.Parameters.AddWithValue("@keyword", "%" + keyword + "%");
 			DataSet myDataSet = new DataSet();
 			myCommand2.Fill(myDataSet,"SoftInfos");
-			myConnection.Close();
 			
 			return myDataSet;
+			}
+			finally
+			{
+				myConnection.Close();
+			}
 		}
 
 		/// <summary>
