@@ -588,7 +588,7 @@ namespace quatetra.Admin
 				for (int i = 2; i < uploadFiles.Count; i++)
 				{
 					HttpPostedFile postedFile = uploadFiles[i] ;
-					if(uploadFiles[i].ContentLength > 0)
+					if(uploadFiles[i].ContentLength > 0 && IsImageFile(postedFile.FileName))
 					{
 						string image = "relatedImgs_"+DateTime.Now.ToString("yyyy-MM-dd-hh-mm-ss") + "_" + (i-1) + Path.GetExtension(postedFile.FileName);
 						tm += image + ",";
