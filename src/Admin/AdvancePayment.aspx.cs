@@ -102,6 +102,8 @@ namespace quatetra.Admin
             AdvancePaymentDetails d = payment.GetAdvancePaymentDetails(id);
             memberDB.UpdateMemberAdvancePayment(d.MemberID, -d.AdvancePayment);
             payment.DeleteAdvancePayment(id);
+            if(dgList.Items.Count==1 && dgList.CurrentPageIndex>0)
+                dgList.CurrentPageIndex--;
             Bind();
         }
         private void btnSearch_Click(object sender, EventArgs e)

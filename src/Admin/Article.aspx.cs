@@ -103,6 +103,8 @@ namespace quatetra.Admin
             articleDB.DeleteArticle(int.Parse(dgList.DataKeys[e.Item.ItemIndex].ToString()));
             ArticleDetails articleDetails = articleDB.GetArticleDetails(int.Parse(dgList.DataKeys[e.Item.ItemIndex].ToString()));
             articleDB.ResetAllCategory();
+            if(dgList.Items.Count==1 && dgList.CurrentPageIndex>0)
+                dgList.CurrentPageIndex--;
             Bind();
         }
 

@@ -420,6 +420,8 @@ namespace quatetra.Admin
 			myOrder.DeleteOrderProduct(int.Parse(dgOrderList.DataKeys[e.Item.ItemIndex].ToString()));
 			myOrder.DeleteOrderReviews(int.Parse(dgOrderList.DataKeys[e.Item.ItemIndex].ToString()));
 			myOrder.DeleteOrder(int.Parse(dgOrderList.DataKeys[e.Item.ItemIndex].ToString()));
+			if(dgOrderList.Items.Count==1 && dgOrderList.CurrentPageIndex>0)
+				dgOrderList.CurrentPageIndex--;
 			BindOrderList();
 		}
 

@@ -189,14 +189,18 @@ namespace quatetra.Admin
 		private void btnDelete_Click(object sender, System.EventArgs e)
 		{
 			SoftInfoDB softDB=new SoftInfoDB();
+			int deleteCounts=0;
 			for(int i=0;i<dgSoftwareList.Items.Count;i++)
 			{
 				CheckBox chkBox=(CheckBox)dgSoftwareList.Items[i].FindControl("chkItem");
 				if(chkBox.Checked)
 				{
+					deleteCounts++;
 					softDB.DeleteSoftInfo(int.Parse(dgSoftwareList.DataKeys[i].ToString()));
 				}
 			}
+			if(deleteCounts==dgSoftwareList.Items.Count && dgSoftwareList.CurrentPageIndex>0)
+				dgSoftwareList.CurrentPageIndex--;
 			SearchSoftware();
 		}
 

@@ -165,6 +165,8 @@ namespace quatetra.Admin
 
 			ReviewDB oReview = new ReviewDB();
 			oReview.DeleteReview(reviewId);
+			if(dgReviews.Items.Count==1 && dgReviews.CurrentPageIndex>0)
+				dgReviews.CurrentPageIndex--;
 			BindReviews();
 			ConfigDB configdb =new ConfigDB();
 		}
@@ -188,6 +190,8 @@ namespace quatetra.Admin
 					oReview.DeleteReview(int.Parse(dgReviews.DataKeys[i].ToString()));					
 				}
 			}
+			if(deleteCounts==dgReviews.Items.Count && dgReviews.CurrentPageIndex>0)
+				dgReviews.CurrentPageIndex--;
 			if(deleteCounts!=0)
 				BindReviews();
 			else

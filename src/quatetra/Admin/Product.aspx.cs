@@ -159,11 +159,13 @@ namespace quatetra.Admin
 			ProductDB pdb=new ProductDB();
 			ShoppingCartDB scdb=new ShoppingCartDB();
 			FavoriteDB fdb=new FavoriteDB();
+			int deleteCounts=0;
 			for(int i=0;i<dgProductList.Items.Count;i++)
 			{
 				CheckBox chkItem=(CheckBox)(dgProductList.Items[i].FindControl("chkItem"));
 				if(chkItem.Checked)
 				{
+					deleteCounts++;
 					try
 					{
 						ProductDetails pd=pdb.GetProductDetails(int.Parse(dgProductList.DataKeys[i].ToString()));
@@ -184,6 +186,8 @@ namespace quatetra.Admin
 			}
 			CategoryDB cb=new CategoryDB();
 			cb.ResetAllCategory();
+			if(deleteCounts==dgProductList.Items.Count && dgProductList.CurrentPageIndex>0)
+				dgProductList.CurrentPageIndex--;
 			SearchProducts();
 		}
 
@@ -216,6 +220,8 @@ namespace quatetra.Admin
 			fdb.DeleteFavoriteByProductID(int.Parse(dgProductList.DataKeys[e.Item.ItemIndex].ToString()));
 			CategoryDB cb=new CategoryDB();
 			cb.ResetAllCategory();
+			if(dgProductList.Items.Count==1 && dgProductList.CurrentPageIndex>0)
+				dgProductList.CurrentPageIndex--;
 			SearchProducts();
 		}
 

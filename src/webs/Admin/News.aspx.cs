@@ -213,15 +213,19 @@ namespace quatetra.Admin
 			
 			NewsDB newsDB = new NewsDB();
 			NewsCategoryDB category = new NewsCategoryDB();
+			int deleteCounts = 0;
 			for(int i=0; i<dgNewsList.Items.Count; i++)
 			{
 				CheckBox cb = (CheckBox)dgNewsList.Items[i].FindControl("chkItem");
 				if (cb.Checked)
 				{
+					deleteCounts++;
 					newsDB.DeleteNews(int.Parse(dgNewsList.DataKeys[i].ToString()));
 				}
 			}
 			category.ResetAllNewsCategories();
+			if (deleteCounts == dgNewsList.Items.Count && dgNewsList.CurrentPageIndex > 0)
+				dgNewsList.CurrentPageIndex--;
 			SearchNews();
 		}
 
@@ -231,6 +235,8 @@ namespace quatetra.Admin
 			NewsCategoryDB category = new NewsCategoryDB();
 			newsDB.DeleteNews(int.Parse(dgNewsList.DataKeys[e.Item.ItemIndex].ToString()));
 			category.ResetAllNewsCategories();
+			if(dgNewsList.Items.Count==1 && dgNewsList.CurrentPageIndex>0)
+				dgNewsList.CurrentPageIndex--;
 			SearchNews();
 		}
 
