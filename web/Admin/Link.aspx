@@ -8,7 +8,7 @@
 <asp:DataGrid id="dgList" runat="server" AutoGenerateColumns="false" DataKeyField="LinkID">
   <Columns>
     <asp:BoundColumn DataField="LinkID" HeaderText="ID" />
-    <asp:TemplateColumn HeaderText="网站"><ItemTemplate><a href="<%# DataBinder.Eval(Container.DataItem, "Url") %>" target="_blank"><%# DataBinder.Eval(Container.DataItem, "Name") %></a></ItemTemplate></asp:TemplateColumn>
+    <asp:TemplateColumn HeaderText="网站"><ItemTemplate><a href="<%# Server.HtmlEncode(DataBinder.Eval(Container.DataItem, "Url").ToString()) %>" target="_blank"><%# Server.HtmlEncode(DataBinder.Eval(Container.DataItem, "Name").ToString()) %></a></ItemTemplate></asp:TemplateColumn>
     <asp:TemplateColumn HeaderText="Logo"><ItemTemplate><%# GetLogo(DataBinder.Eval(Container.DataItem, "Url").ToString(), DataBinder.Eval(Container.DataItem, "Logo").ToString()) %></ItemTemplate></asp:TemplateColumn>
     <asp:BoundColumn DataField="Remark" HeaderText="说明" />
     <asp:TemplateColumn HeaderText="排序"><ItemTemplate>
