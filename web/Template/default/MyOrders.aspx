@@ -8,6 +8,7 @@
    {
      Response.Write(quatetra.WebUtils.GetString("MsgPleaseSignInFirst"));
      Response.Write(quatetra.WebUtils.Redirect("/" + shopFolder + "Default.aspx"));
+     Response.End();
    } %>
 <html>
 <head><title><%= config.SiteTitle %></title><link href="Template/<%= config.TemplateFolder %>/style.css" rel="stylesheet" type="text/css"></head>
