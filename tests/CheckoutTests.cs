@@ -315,6 +315,12 @@ namespace quatetra.Tests
 			Assert.Equal("2|0", site.Sql("SELECT PayStatus,ShippingStatus FROM Orders WHERE OrderID=2101"));
 			Assert.Equal("Y", gateway.Post("AlipayReceive.aspx", AlipayNotice("cw2101", "CW2101", "checkOut")).Html);
 			Assert.Equal("2|2", site.Sql("SELECT PayStatus,ShippingStatus FROM Orders WHERE OrderID=2101"));
+
+			site.Sql("UPDATE Orders SET PayStatus=0 WHERE OrderID=2101");
+			Dictionary<string, string> withoutPhone = AlipayNotice("cw2101", "CW2101", "sendOff");
+			withoutPhone.Remove("buyer_tel");
+			Assert.Equal("Y", gateway.Post("AlipayReceive.aspx", withoutPhone).Html);
+			Assert.Equal("2|2", site.Sql("SELECT PayStatus,ShippingStatus FROM Orders WHERE OrderID=2101"));
 		}
 
 		private static Dictionary<string, string> BankNotice(string status, string key)

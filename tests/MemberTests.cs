@@ -137,6 +137,9 @@ namespace quatetra.Tests
 				Page page = anonymous.Get(p);
 				Assert.Contains("请先登录<script language=javascript>this.location = \"/Default.aspx\";</script>", page.Html);
 			}
+			// the buy-now session cannot change the shared account's password, which every buy-now login needs
+			anonymous.PostBack(anonymous.Get("ChangePW.aspx"), F("txtOldPW", "anonymous", "txtNewPW", "taken", "txtCPW", "taken"), "btnSubmit");
+			Assert.True(site.CanLogIn("anonymous", "anonymous"));
 		}
 
 		[Fact]

@@ -232,6 +232,12 @@ namespace quatetra.Tests
 			Assert.Contains("成功修改商品", saved.Html);
 			Assert.Equal("PE-新名|pe_s.gif|pe_b.gif|1|1", site.Sql("SELECT Name,ThumbnailImg,ProductImg,IsVirtual,IsHot FROM Product WHERE ProductID=5020"));
 			Assert.Equal("5005", site.Sql("SELECT CategoryID FROM CatProduct WHERE ProductID=5020"));
+
+			// a new thumbnail for a product whose thumbnail is still the shared placeholder leaves the placeholder in place
+			Product(5021, "PE-无小图", "Unit='个',ProductImg='pe_b.gif'", 5004);
+			Page noThumb = b.Get("Admin/ProductAdd.aspx?ProductID=5021");
+			Assert.Contains("成功修改商品", b.PostBackFiles(noThumb, F("lbxCategories", "5004"), "btnSave", Files("File1", "small.png", Png)).Html);
+			Assert.True(File.Exists(Path.Combine(site.SiteDir, "Upload", "nopic.gif")));
 		}
 
 		[Fact]

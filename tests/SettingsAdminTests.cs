@@ -265,6 +265,10 @@ namespace quatetra.Tests
 				Assert.DoesNotContain("SystemConfig.aspx", left);
 				Assert.Equal("", Alert(manager.Get("Admin/Member.aspx")));
 				Assert.Equal("您没有此权限，请向超级管理员申请", Alert(manager.Get("Admin/SystemConfig.aspx")));
+				// a credit posted without the AdvancePayment power is refused, not booked
+				Page credit = manager.PostBack(admin.Get("Admin/AdvancePaymentAdd.aspx"), F("txtName", "m6040", "txtCost", "50"), "btnAdd");
+				Assert.Equal("您没有此权限，请向超级管理员申请", Alert(credit));
+				Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM AdvancePayment WHERE MemberID=6040"));
 
 				list = admin.Get("Admin/Manager.aspx?Action=Manage");
 				admin.DoPostBack(list, RowLink(list, "m6040", "删除"), "");

@@ -226,7 +226,7 @@ namespace quatetra.Tests
 				Page saved = b.PostBack(add, F("txtSoftwareName", "SW8 Zipper", "txtSoftwareVersion", "2.1", "ddlSoftCategories", "8002",
 					"txtSoftSize", "3", "SizeUnit", "rbtMB", "cblSystems$4", "Linux", "cbxSoftwareLanguages$2", "英文",
 					"rblSoftwareLevel", "5", "rblLicenceType", "共享软件", "rblSoftwareType", "国外软件", "cbxCommend", "on",
-					"txtAuthorEmail", "a@example.com", "txtSoftwareDesc", "packs files"), "btnSave");
+					"txtAuthorEmail", "a@example.com", "txtSoftwareDesc", "packs files", "txtImages", "sw8.gif", "txtLogo", "sw8logo.gif"), "btnSave");
 				Assert.Contains("this.location = \"Software.aspx\"", saved.Html);
 				string id = site.Sql("SELECT SoftID FROM SoftDown_SoftInfo WHERE SoftName='SW8 Zipper'");
 				Assert.Equal("2.1|8002|SW8 Zip|3072|Win2000,WinXP,Linux|英文|5|共享软件|国外软件|1|0|admin|a@example.com|packs files",
@@ -249,6 +249,7 @@ namespace quatetra.Tests
 					site.Sql("SELECT SoftVer,CategoryID,CategoryName,SoftSize,System,Lang,IsCommend FROM SoftDown_SoftInfo WHERE SoftID=" + id));
 				Assert.Equal("0|1", site.Sql("SELECT (SELECT SoftwareNum FROM SoftDown_Category WHERE CategoryID=8001),(SELECT SoftwareNum FROM SoftDown_Category WHERE CategoryID=8003)"));
 				Assert.Equal("2", site.Sql("SELECT COUNT(*) FROM SoftDown_SoftLink WHERE SoftID=" + id));
+				Assert.Equal("sw8.gif|sw8logo.gif", site.Sql("SELECT Images,SoftViewImg FROM SoftDown_SoftInfo WHERE SoftID=" + id));
 			}
 			finally { Cleanup(); }
 		}
