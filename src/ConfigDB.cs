@@ -304,7 +304,7 @@ namespace quatetra
         /// <param name="shopStop">商城开关：true开通，false关闭</param>
         /// <param name="shopStopWords">输入关闭原因</param>
         /// <returns>是否更新成功：1为成功，0为失败</returns>
-        public int UpdateConfigTest(bool shopStop,string shopStopWords)
+        public int UpdateShopStop(bool shopStop,string shopStopWords)
         {
             OleDbConnection myConnection = new OleDbConnection(ConnectionString.GetConnectionString());	
 

@@ -338,8 +338,8 @@ namespace quatetra
 			sortReader.Close();
 			if(traget != 0)
 			{
-				UpdateCatSort(linkID,targetSort);
-				UpdateCatSort(traget,linkSort);
+				UpdateLinkSort(linkID,targetSort);
+				UpdateLinkSort(traget,linkSort);
 			}
 			conn.Close();
 		}
@@ -348,7 +348,7 @@ namespace quatetra
 		/// </summary>
 		/// <param name="linkID">友情链接编号</param>
 		/// <param name="sort">排序值</param>
-		private void UpdateCatSort(int linkID,int sort)
+		private void UpdateLinkSort(int linkID,int sort)
 		{
 			OleDbConnection conn	= new OleDbConnection(ConnectionString.GetConnectionString());
 			OleDbCommand cmd		= new OleDbCommand("UPDATE Link SET Sort = " + sort + " WHERE LinkID=" + linkID ,conn );

@@ -41,8 +41,8 @@ namespace quatetra
 		}
 		public void BindTopNav()
 		{
-			CategoryDB administer = new CategoryDB();
-			OleDbDataReader myReader = administer.GetCategoriesInBar();
+			CategoryDB categoryDB = new CategoryDB();
+			OleDbDataReader myReader = categoryDB.GetCategoriesInBar();
 			dlTopNav.DataSource =myReader;
 			dlTopNav.DataBind();
 			myReader.Close();
@@ -89,12 +89,12 @@ namespace quatetra
 		public string GetNavList()
 		{
 			string strNav="";
-			CategoryDB administer = new CategoryDB();
-			OleDbDataReader myReader = administer.GetSubCategories(0); 
+			CategoryDB categoryDB = new CategoryDB();
+			OleDbDataReader myReader = categoryDB.GetSubCategories(0); 
 			while(myReader.Read())
 			{
 				strNav+="<a href='List.aspx?CatID="+myReader["CategoryID"].ToString()+"'><b>"+myReader["Name"].ToString()+"</b></a> --- ";
-				OleDbDataReader childReader=administer.GetSubCategories(int.Parse(myReader["CategoryID"].ToString()));
+				OleDbDataReader childReader=categoryDB.GetSubCategories(int.Parse(myReader["CategoryID"].ToString()));
 				while(childReader.Read())
 				{
 					strNav+="<a href='List.aspx?CatID="+childReader["CategoryID"].ToString()+"'>"+childReader["Name"].ToString()+"</a> ";

@@ -286,8 +286,8 @@ namespace quatetra
 			String[] childIDs = this.GetNewsCategoryDetails(categoryID).ChildIDs.Split(',');
 			foreach (string c in childIDs)
 			{
-				NewsDB product = new NewsDB();
-				product.DeleteNewsByCategoryID(int.Parse(c));
+				NewsDB newsDB = new NewsDB();
+				newsDB.DeleteNewsByCategoryID(int.Parse(c));
 				this.DeleteOneCategory(int.Parse(c));
 			}
 			this.ResetAllNewsCategories();

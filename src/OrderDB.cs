@@ -178,14 +178,14 @@ namespace quatetra
 
 			if(orderType==1)
 			{
-				ShoppingCartDB myOrder=new ShoppingCartDB();
-				OleDbDataReader shoppingCart=myOrder.GetItems(cartID);
+				ShoppingCartDB cartDB=new ShoppingCartDB();
+				OleDbDataReader shoppingCart=cartDB.GetItems(cartID);
 				while(shoppingCart.Read())
 				{
-					AddOrderProduct(orderID,shoppingCart.GetInt32(0),shoppingCart.GetString(26),shoppingCart.GetInt32(25),shoppingCart.GetDecimal(8),shoppingCart.GetDecimal(8)*shoppingCart.GetInt32(25),myOrder.GetRecordItemPrice(shoppingCart.GetString(26)),"",false,false,false,false,(shoppingCart.GetValue(24).ToString()=="1"?true:false),shoppingCart.GetString(1));
+					AddOrderProduct(orderID,shoppingCart.GetInt32(0),shoppingCart.GetString(26),shoppingCart.GetInt32(25),shoppingCart.GetDecimal(8),shoppingCart.GetDecimal(8)*shoppingCart.GetInt32(25),cartDB.GetRecordItemPrice(shoppingCart.GetString(26)),"",false,false,false,false,(shoppingCart.GetValue(24).ToString()=="1"?true:false),shoppingCart.GetString(1));
 				}
 				shoppingCart.Close();
-				myOrder.ClearCart(cartID);
+				cartDB.ClearCart(cartID);
 			}
 			myConnection.Close();
 

@@ -64,21 +64,21 @@ namespace quatetra
 			string md5_str = v_oid+v_pstatus+v_amount+v_moneytype+System.Configuration.ConfigurationSettings.AppSettings["PayOnlineMD5Key"];
 						
 			bool md5Result = MD5Util.verifyMD5(md5_str,v_md5str);
-			int msg;
+			int payStatus;
 			try
 			{
-				msg=Int32.Parse(v_pstatus);	//交易状态
+				payStatus=Int32.Parse(v_pstatus);	//交易状态
 				if (!md5Result)
 				{
-					msg=-1;
+					payStatus=-1;
 				}
 			}
 			catch
 			{
-				msg=-1;
+				payStatus=-1;
 			}		
 			
-			switch(msg)
+			switch(payStatus)
 			{
 				case -1:
 					status_msg = "MD5校验码错误！";

@@ -34,8 +34,8 @@ namespace quatetra.Admin
             ConfigDB sys = new ConfigDB();
             config = sys.GetSystemConfig();
             this.ftbContent.ImageGalleryPath = System.Configuration.ConfigurationSettings.AppSettings["VirtualDir"] + config.Path + "upload/" + "uploadfiles";
-            AdminDB ad = new AdminDB();
-            AdminDetails admin = ad.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID);
+            AdminDB adminDB = new AdminDB();
+            AdminDetails admin = adminDB.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID);
             if (admin.Power.IndexOf("AD") < 0)
             {
                 Response.Write(WebUtils.ShowMsg("您没有此权限，请向超级管理员申请"));

@@ -12,13 +12,13 @@ namespace quatetra.Admin
             {
                 ConfigDB CDB = new ConfigDB();
                 ProductDB ptb = new ProductDB();
-                ArticleCategoryDB ad = new ArticleCategoryDB();
+                ArticleCategoryDB articleCategoryDB = new ArticleCategoryDB();
                 LinkDB ldb = new LinkDB();
                 ADDB adb = new ADDB();
                 PollDB pdb = new PollDB();
                 CategoryDB catDB = new CategoryDB();
                 string op = Request.QueryString["Action"].Trim();
-                int fid, n, ArticleCategoryID;
+                int fid, n, id;
                 CurrencyDB cu;
                 switch (op)
                 {
@@ -49,8 +49,8 @@ namespace quatetra.Admin
                         Response.Redirect("Category.aspx");
                         break;
                     case "ChangeProductStatus":
-                        int statu = int.Parse(Request.QueryString["Status"].Trim()) == 0 ? 1 : 0;
-                        ptb.ChangeProductStatus(int.Parse(Request.QueryString["pid"].Trim()), statu);
+                        int productStatus = int.Parse(Request.QueryString["Status"].Trim()) == 0 ? 1 : 0;
+                        ptb.ChangeProductStatus(int.Parse(Request.QueryString["pid"].Trim()), productStatus);
                         Response.Redirect("Product.aspx?keyword=" + Request.QueryString["Keyword"] + "&CatID=" + Request.QueryString["CatID"]);
                         break;
                     case "ChangeProductIsForSale":
@@ -79,49 +79,49 @@ namespace quatetra.Admin
                         Response.Redirect("Product.aspx?keyword=" + Request.QueryString["Keyword"] + "&CatID=" + Request.QueryString["CatID"]);
                         break;
                     case "ChangePaymentStatus":
-                        PaymentDB na = new PaymentDB();
-                        int fpid = int.Parse(Request.QueryString["PaymentID"].Trim());
-                        int fstatu;
-                        fstatu = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
-                        na.ChangePaymentStatus(fpid, fstatu);
+                        PaymentDB paymentDB = new PaymentDB();
+                        int paymentID = int.Parse(Request.QueryString["PaymentID"].Trim());
+                        int newStatus;
+                        newStatus = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
+                        paymentDB.ChangePaymentStatus(paymentID, newStatus);
                         Response.Redirect("Payment.aspx?Action=Manage");
                         break;
                     case "ChangeHelpSort":
                         //改变文章分类排序
-                        ArticleCategoryID = int.Parse(Request.QueryString["CategoryID"].Trim());
+                        id = int.Parse(Request.QueryString["CategoryID"].Trim());
                         string Type = Request.QueryString["Type"].Trim();
-                        ad.ChangeSort(ArticleCategoryID, Type);
+                        articleCategoryDB.ChangeSort(id, Type);
                         Response.Redirect("HelpCategory.aspx");
                         break;
                     case "ChangeHelpInNav":
-                        ArticleCategoryID = int.Parse(Request.QueryString["CatID"].Trim());
-                        fstatu = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
-                        ad.ChangeInNavStatus(ArticleCategoryID, fstatu);
+                        id = int.Parse(Request.QueryString["CatID"].Trim());
+                        newStatus = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
+                        articleCategoryDB.ChangeInNavStatus(id, newStatus);
                         Response.Redirect("HelpCategory.aspx");
                         break;
                     case "ChangeLinkSort":
                         //改变链接排序
-                        ArticleCategoryID = int.Parse(Request.QueryString["LinkID"].Trim());
+                        id = int.Parse(Request.QueryString["LinkID"].Trim());
                         Type = Request.QueryString["Type"].Trim();
-                        ldb.ChangeSort(ArticleCategoryID, Type);
+                        ldb.ChangeSort(id, Type);
                         Response.Redirect("Link.aspx?type=" + Request.QueryString["passType"]);
                         break;
                     case "ChangeLinkInNav":
-                        ArticleCategoryID = int.Parse(Request.QueryString["LinkID"].Trim());
-                        fstatu = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
-                        ldb.ChangeInNavStatus(ArticleCategoryID, fstatu);
+                        id = int.Parse(Request.QueryString["LinkID"].Trim());
+                        newStatus = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
+                        ldb.ChangeInNavStatus(id, newStatus);
                         Response.Redirect("Link.aspx?type=" + Request.QueryString["passType"]);
                         break;
                     case "ChangeLinkHome":
-                        ArticleCategoryID = int.Parse(Request.QueryString["LinkID"].Trim());
-                        fstatu = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
-                        ldb.ChangeInNavHome(ArticleCategoryID, fstatu);
+                        id = int.Parse(Request.QueryString["LinkID"].Trim());
+                        newStatus = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
+                        ldb.ChangeInNavHome(id, newStatus);
                         Response.Redirect("Link.aspx?type=" + Request.QueryString["passType"]);
                         break;
                     case "ChangeADInNav":
                         int adId = int.Parse(Request.QueryString["ADID"].Trim());
-                        fstatu = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
-                        adb.ChangeInNavStatus(adId, fstatu);
+                        newStatus = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
+                        adb.ChangeInNavStatus(adId, newStatus);
                         Response.Redirect("AD.aspx");
                         break;
                     case "ChangePollMultiple":

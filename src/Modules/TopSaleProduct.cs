@@ -49,8 +49,8 @@ namespace quatetra.Modules
 		}
 		public void BindTopSaleProductList(int topNum)
 		{
-			OrderDB productDb = new OrderDB();
-			DataSet ds = productDb.GetMaxSaleProduct(topNum);
+			OrderDB orderDB = new OrderDB();
+			DataSet ds = orderDB.GetMaxSaleProduct(topNum);
 			string productIds="";
 			for(int i=0;i<ds.Tables[0].Rows.Count;i++)
 				productIds=productIds+ds.Tables[0].Rows[i][1].ToString()+",";

@@ -307,7 +307,7 @@ namespace MeltaRo.Utility
 		/// <summary>
 		///更新系统配置(暂停使用)
 		/// </summary>
-		public int UpdateConfigTest(bool shopStop,string shopStopWords)
+		public int UpdateShopStop(bool shopStop,string shopStopWords)
 		{
 			// 创建Connection和Command对象
 			OleDbConnection connExamples = new OleDbConnection(ConnectionString.GetConnectionString());
