@@ -92,9 +92,7 @@ namespace quatetra
         /// <returns>系统配置DT</returns>
         public ConfigDetails GetSystemConfig()
         {
-            ConfigDetails details = new ConfigDetails();
-            details = GetConfigDetails(1);
-            return details;
+            return GetConfigDetails(1);
         }
 
         /// <summary>

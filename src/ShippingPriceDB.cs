@@ -106,9 +106,7 @@ namespace quatetra
 
 		private double GetCeil(double expval)
 		{
-			double dd=0;
-			dd =  Math.Ceiling(expval-0.000001);
-			return dd;
+			return Math.Ceiling(expval-0.000001);
 		}
 
 

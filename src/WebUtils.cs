@@ -166,8 +166,7 @@ namespace quatetra
 		public static ADDetails ADInfo(int adID)
 		{
 			ADDB ad=new ADDB();
-			ADDetails addetail=ad.GetADDetails(adID);
-            return addetail;
+            return ad.GetADDetails(adID);
 		}
 		
 		/// <summary>

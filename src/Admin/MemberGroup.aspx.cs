@@ -104,8 +104,7 @@ namespace quatetra.Admin
 
 		public string GetNumber(string groupID)
 		{
-			string returnString = groupDB.GetMemberCount(Int32.Parse(groupID)).ToString(); 
-			return returnString ;
+			return groupDB.GetMemberCount(Int32.Parse(groupID)).ToString();
 		}
 
 		#region Web 窗体设计器生成的代码

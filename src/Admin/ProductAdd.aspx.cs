@@ -96,7 +96,7 @@ namespace quatetra.Admin
 					txtMarketPrice.Text = product.MarketPrice.ToString();
 					txtMemberPrice.Text = product.MemberPrice.ToString();
 					txtScore.Text = product.Score.ToString();
-					cbxNeedAlert.Checked = (product.MiniNum == -1 ? 0 : 1) == 1;
+					cbxNeedAlert.Checked = product.MiniNum != -1;
 					txtStorage.Text = product.Storage.ToString();
 					txtMininum.Text = product.MiniNum == -1 ? "0" : product.MiniNum.ToString();
 					cbxIsCard.Checked = product.IsVirtual;

@@ -192,7 +192,7 @@ namespace quatetra.Admin
 					
 					int value = 1;
 					
-					#region #1. Initialization for progress bar
+					#region Initialization for progress bar
 				
 					//
 					// Initialization for progress bar...
@@ -215,9 +215,8 @@ namespace quatetra.Admin
 					{
 						value = InsertProduct(myDataSet,i);
 
-						#region #3. Controlling the progress bar
+						#region Controlling the progress bar
 							//
-							// Step 3 (Recommended), controlling the progress bar
 							// Setting the progress percentage and write a seperator to the script
 							// output stream
 							//
@@ -229,9 +228,8 @@ namespace quatetra.Admin
 							#endregion
 					}
 
-					#region #4. Cleaning up
+					#region Cleaning up
 						//
-						// Step 4 (Recommended), cleaning up
 						// Setting the final progress percentage (which is (100))
 						// Writing a finish message to the script output stream
 						//
