@@ -906,20 +906,20 @@ namespace quatetra.Admin
 			ProductDB productDB = new ProductDB();
 			string AllImgs =productDB.GetProductDetails(int.Parse(Request.QueryString["ProductID"])).RelatedImgs;
 			int lengthOfArray = AllImgs.Split(',').Length;
-			string[] strS;
-			strS = AllImgs.Split(',') ;
-			string asd = "";
+			string[] imgs;
+			imgs = AllImgs.Split(',') ;
+			string remainingImgs = "";
 			for (int i = 0; i < lengthOfArray; i++)
 			{
-				if (e.Item.ItemIndex != i && strS[i].ToString().Trim() != "")
-					asd += strS[i].ToString() + ",";
+				if (e.Item.ItemIndex != i && imgs[i].ToString().Trim() != "")
+					remainingImgs += imgs[i].ToString() + ",";
 			}
-			if (asd.Length > 0)
-				asd = asd.Remove(asd.Length - 1,1);
+			if (remainingImgs.Length > 0)
+				remainingImgs = remainingImgs.Remove(remainingImgs.Length - 1,1);
 			File.Delete(Server.MapPath("../" + config.Path + "Upload/relatedImgs/" + dgRelatedImgs.DataKeys[e.Item.ItemIndex].ToString()));
-			productDB.UpdateRelatedImgs(int.Parse(Request.QueryString["ProductID"]),asd);
+			productDB.UpdateRelatedImgs(int.Parse(Request.QueryString["ProductID"]),remainingImgs);
 
-			BindRelatedImgs(asd);
+			BindRelatedImgs(remainingImgs);
 		}
 
 		public class CachedItem 

@@ -217,7 +217,7 @@ namespace quatetra.Admin
 				configDB.UpdateSettings();
 				string tempSettings=configDB.GetConfigDetails(1).Settings;             
 				string[] strSetting= tempSettings.Split('|');
-                string aa="";
+                string settings="";
 				strSetting[0]=this.ddlReviewPass.SelectedItem.Value;
 				try
 				{
@@ -227,14 +227,14 @@ namespace quatetra.Admin
 				{}
 				for(int m=0;m< strSetting.Length ;m++)
 				{
-					aa=aa+ strSetting[m].ToString()+"|";
+					settings=settings+ strSetting[m].ToString()+"|";
 				}
                 int result = configDB.UpdateConfig(1,this.txtSiteName.Text.Trim(),this.txtSiteUrl.Text.Trim(),this.txtCompanyName.Text.Trim(),this.txtLinkman.Text.Trim(),this.txtPhone.Text.Trim(),this.txtMobile.Text.Trim(),this.txtEmail.Text.Trim(),this.txtPostalcode.Text.Trim(),this.txtAddress.Text.Trim(),
 					this.ftbLogo.Text.Trim(),this.txtSiteTitle.Text.Trim(),this.txtMetaDesc.Text.Trim(),this.txtMetaKeywords.Text.Trim(),this.ftbCopyright.Text.Trim(),this.txtSmtpServer.Text.Trim(),this.txtSmtpAccount.Text.Trim(),this.txtSmtpPassword.Text.Trim(),this.txtSmtpMailbox.Text.Trim(),
 					this.txtSmtpPort.Text.Trim(),this.ddlSmtpValidation.SelectedValue=="1"?true:false,"","",int.Parse(this.ddlScores.SelectedValue),this.ddlShopStop.SelectedValue=="1"?true:false,this.txtShopStopWords.Text.Trim(),
 					this.ddlUseCache.SelectedValue=="1"?true:false,int.Parse(this.txtCacheTime.Text.Trim()),this.ddlLinkAllowApply.SelectedValue=="1"?true:false,int.Parse(this.txtLinkLogoWidth.Text.Trim()),int.Parse(this.txtLinkLogoHeight.Text.Trim()),"",0,int.Parse(this.txtProductPageSize.Text.Trim()),
 					int.Parse(this.txtBulletinSizeInIndex.Text.Trim()),int.Parse(this.txtNewProductSizeInIndex.Text.Trim()),int.Parse(this.txtHotProductSizeInIndex.Text.Trim()),int.Parse(this.txtCommendProductSizeInIndex.Text.Trim()),int.Parse(this.txtDiscountProductSizeInIndex.Text.Trim()),this.ddlLanguages.SelectedValue,this.ddlTemplates.SelectedValue,
-					this.ftbAD.Text,rb1.Checked==true?1:rb2.Checked==true?2:3,aa);
+					this.ftbAD.Text,rb1.Checked==true?1:rb2.Checked==true?2:3,settings);
             
 				
 				if(this.rb2.Checked)//清空购物车
