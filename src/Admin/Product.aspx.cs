@@ -175,7 +175,7 @@ namespace quatetra.Admin
 						{
 							String[] imglist=pd.RelatedImgs.Split(',');
 							for(int j=0;j<imglist.Length;j++)
-								File.Delete(Server.MapPath("../"+config.Path+"Upload/relatedImgs/"+imglist[j].ToString()));
+								File.Delete(Server.MapPath("../"+config.Path+"Upload/relatedImgs/"+imglist[j]));
 						}
 					}
 					catch{}
@@ -209,7 +209,7 @@ namespace quatetra.Admin
 				{
 					String[] imglist=pd.RelatedImgs.Split(',');
 					for(int i=0;i<imglist.Length;i++)
-						File.Delete(Server.MapPath("../"+config.Path+"Upload/relatedImgs/"+imglist[i].ToString()));
+						File.Delete(Server.MapPath("../"+config.Path+"Upload/relatedImgs/"+imglist[i]));
 				}
 			}
 			catch{}

@@ -911,8 +911,8 @@ namespace quatetra.Admin
 			string remainingImgs = "";
 			for (int i = 0; i < lengthOfArray; i++)
 			{
-				if (e.Item.ItemIndex != i && imgs[i].ToString().Trim() != "")
-					remainingImgs += imgs[i].ToString() + ",";
+				if (e.Item.ItemIndex != i && imgs[i].Trim() != "")
+					remainingImgs += imgs[i] + ",";
 			}
 			if (remainingImgs.Length > 0)
 				remainingImgs = remainingImgs.Remove(remainingImgs.Length - 1,1);

@@ -227,7 +227,7 @@ namespace quatetra.Admin
 				{}
 				for(int m=0;m< strSetting.Length ;m++)
 				{
-					settings=settings+ strSetting[m].ToString()+"|";
+					settings=settings+ strSetting[m]+"|";
 				}
                 int result = configDB.UpdateConfig(1,this.txtSiteName.Text.Trim(),this.txtSiteUrl.Text.Trim(),this.txtCompanyName.Text.Trim(),this.txtLinkman.Text.Trim(),this.txtPhone.Text.Trim(),this.txtMobile.Text.Trim(),this.txtEmail.Text.Trim(),this.txtPostalcode.Text.Trim(),this.txtAddress.Text.Trim(),
 					this.ftbLogo.Text.Trim(),this.txtSiteTitle.Text.Trim(),this.txtMetaDesc.Text.Trim(),this.txtMetaKeywords.Text.Trim(),this.ftbCopyright.Text.Trim(),this.txtSmtpServer.Text.Trim(),this.txtSmtpAccount.Text.Trim(),this.txtSmtpPassword.Text.Trim(),this.txtSmtpMailbox.Text.Trim(),
