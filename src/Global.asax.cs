@@ -4,7 +4,7 @@ using System.Web;
 namespace quatetra 
 {
 	/// <summary>
-	/// Global 的摘要说明：过滤IP列表中的地址不能访问本站页面。
+	/// Global 的摘要说明：过滤IP列表中的地址不能访问本站页面；后台页面只对管理员开放。
 	/// </summary>
 	public class Global : System.Web.HttpApplication
 	{
@@ -20,6 +20,17 @@ namespace quatetra
 			{
 				Response.StatusCode = 403;
 				Response.Write("您的IP已被禁止访问本站");
+				Response.End();
+			}
+		}
+
+		protected void Application_PreRequestHandlerExecute(Object sender, EventArgs e)
+		{
+			if (Context.Handler is System.Web.UI.Page && Request.Path.ToLower().IndexOf("/admin/") >= 0
+				&& (WebUtils.CurrentUser == null || new AdminDB().GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power == null))
+			{
+				Response.StatusCode = 403;
+				Response.Write("您没有此权限，请向超级管理员申请");
 				Response.End();
 			}
 		}

@@ -145,6 +145,8 @@ namespace quatetra.Tests
 			}
 			b.Get("Admin/" + Link(list.Html, "Actions.aspx?Action=ChangePCommend&PID=5017&"));
 			Assert.Equal("0|0", site.Sql("SELECT IsCommend,Status FROM Product WHERE ProductID=5017"));
+			Assert.Equal(403, site.NewBrowser().Get("Admin/Actions.aspx?Action=ChangeProductStatus&pid=5017&Status=0").Status);
+			Assert.Equal("0", site.Sql("SELECT Status FROM Product WHERE ProductID=5017"));
 		}
 
 		[Fact]
