@@ -54,7 +54,8 @@ namespace quatetra
 				}
 				else if(pa_action=="sendOff")//发货接口
 				{
-					if (veryfy_result=="true")//保证验证通过了的
+					DataRow[] orders=orderDB.GetOrdersTable(order_no).Select("OrderNo='"+order_no+"'");
+					if (veryfy_result=="true" && orders.Length>0 && Convert.ToDecimal(orders[0]["TotalPrice"])==decimal.Parse(gross))//保证验证通过了的，且支付金额与订单总额相符
 					{
 						//调发货的接口 修改订单
 						orderDB.UpdateOrderPayStatus(order_no,2);

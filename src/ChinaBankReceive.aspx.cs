@@ -43,7 +43,7 @@ namespace quatetra {
 			int status;
 			try {
 				status=int.Parse(v_pstatus);
-				if (!md5verify) {
+				if (!md5verify || v_amount!=string.Format("{0:f}",order.TotalPrice-order.AdvancePayment)) {
 					status=-1;
 				}
 			}

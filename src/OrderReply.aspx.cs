@@ -93,8 +93,12 @@ namespace quatetra
 			if( strTxID.Length != 17 )
 				return false;
 
-			//process orders
+			//process orders: only a completed payment to the shop of the order's amount, and only once
 			OrderDB orderDB = new OrderDB();
+			OrderDetails order = orderDB.GetOrderDetails(Int32.Parse(strRetData));
+			if ( Request.Form["payment_status"] != "Completed" || Request.Form["receiver_email"] != new PaymentDB().GetPaymentDetails(order.PaymentType).UserID
+				|| Request.Form["mc_gross"] != string.Format("{0:f}", order.TotalPrice - order.AdvancePayment) || order.PayStatus != 0 )
+				return false;
 			orderDB.UpdateOrderPayStatus(Int32.Parse(strRetData),2,"<font color=red>Paypal支付,已付款</font><br>");
 
 			return true;

@@ -42,11 +42,12 @@ namespace quatetra.Tests
 					+ "(2011,'cw_gold','7a57a5a743894a0e','gold@example.com','2001',0,1),(2012,'cw_plain','7a57a5a743894a0e','plain@example.com','0',0,1),"
 					+ "(2013,'cw_prepaid','7a57a5a743894a0e','prepaid@example.com','0',100,1)");
 				site.Sql("INSERT INTO Payment (PaymentID,[Name],InterfaceID,UserID,PrivateKey,SupportCoins,Description,Sort,Status) VALUES "
-					+ "(2001,'CW Alipay',2,'seller@example.com','alikey','CNY','',2001,1),(2002,'CW ChinaBank',3,'20000400','cbkey','CNY','',2002,1)");
+					+ "(2001,'CW Alipay',2,'seller@example.com','alikey','CNY','',2001,1),(2002,'CW ChinaBank',3,'20000400','cbkey','CNY','',2002,1),"
+					+ "(2003,'CW PayPal',4,'shop@example.com','','CNY','',2003,1)");
 				// orders the callbacks and order pages work on
 				site.Sql("INSERT INTO Orders (OrderID,MemberID,OrderNo,TotalPrice,PaymentType,ShippingType,ReceiverName) VALUES "
 					+ "(2101,2011,'CW2101',20,2001,1,'Owner 2101'),(2102,2011,'CW2102',20,2002,1,'Owner 2102'),(2103,2011,'CW2103',20,1,1,'Owner 2103'),"
-					+ "(2104,2011,'CW2104',20,1,1,'Owner 2104')");
+					+ "(2104,2011,'CW2104',20,2003,1,'Owner 2104')");
 				seeded = true;
 			}
 		}
@@ -300,6 +301,7 @@ namespace quatetra.Tests
 			f["msg_id"] = msgId;
 			f["order_no"] = orderNo;
 			f["action"] = action;
+			f["gross"] = "20.00";
 			return f;
 		}
 
@@ -311,6 +313,10 @@ namespace quatetra.Tests
 			Assert.Equal("0", site.Sql("SELECT PayStatus FROM Orders WHERE OrderID=2101"));
 
 			gateway.Get("PaymentGateway.axd?verify=cw2101");
+			Dictionary<string, string> tooLittle = AlipayNotice("cw2101", "CW2101", "sendOff");
+			tooLittle["gross"] = "0.01";
+			Assert.Equal("Error", gateway.Post("AlipayReceive.aspx", tooLittle).Html);
+			Assert.Equal("0", site.Sql("SELECT PayStatus FROM Orders WHERE OrderID=2101"));
 			Assert.Equal("Y", gateway.Post("AlipayReceive.aspx", AlipayNotice("cw2101", "CW2101", "sendOff")).Html);
 			Assert.Equal("2|0", site.Sql("SELECT PayStatus,ShippingStatus FROM Orders WHERE OrderID=2101"));
 			Assert.Equal("Y", gateway.Post("AlipayReceive.aspx", AlipayNotice("cw2101", "CW2101", "checkOut")).Html);
@@ -323,10 +329,10 @@ namespace quatetra.Tests
 			Assert.Equal("2|2", site.Sql("SELECT PayStatus,ShippingStatus FROM Orders WHERE OrderID=2101"));
 		}
 
-		private static Dictionary<string, string> BankNotice(string status, string key)
+		private static Dictionary<string, string> BankNotice(string status, string key, string amount = "20.00")
 		{
 			Dictionary<string, string> f = new Dictionary<string, string> { { "v_oid", "20240101-20000400-120000" }, { "v_pstatus", status },
-				{ "v_pstring", "CW bank says " + status }, { "v_pmode", "card" }, { "v_amount", "20.00" }, { "v_moneytype", "0" }, { "remark1", "" }, { "remark2", "" } };
+				{ "v_pstring", "CW bank says " + status }, { "v_pmode", "card" }, { "v_amount", amount }, { "v_moneytype", "0" }, { "remark1", "" }, { "remark2", "" } };
 			f["v_md5str"] = Md5(f["v_oid"] + status + f["v_amount"] + f["v_moneytype"] + key).ToUpper();
 			return f;
 		}
@@ -337,6 +343,7 @@ namespace quatetra.Tests
 			Browser bank = site.NewBrowser();
 			Assert.Contains("MD5校验码错误！", bank.Post("ChinaBankReceive.aspx?OrderID=2102", BankNotice("20", "wrongkey")).Html);
 			Assert.Contains("支付失败!", bank.Post("ChinaBankReceive.aspx?OrderID=2102", BankNotice("30", "cbkey")).Html);
+			Assert.Contains("MD5校验码错误！", bank.Post("ChinaBankReceive.aspx?OrderID=2102", BankNotice("20", "cbkey", "0.01")).Html);  // another payment's
 			Assert.Equal("0", site.Sql("SELECT PayStatus FROM Orders WHERE OrderID=2102"));
 
 			Page paid = bank.Post("ChinaBankReceive.aspx?OrderID=2102", BankNotice("20", "cbkey"));
@@ -362,7 +369,8 @@ namespace quatetra.Tests
 			Browser paypal = site.NewBrowser();
 			System.Func<string, string, Dictionary<string, string>> ipn = (order, txn) => new Dictionary<string, string> {
 				{ "txn_type", "web_accept" }, { "custom", order }, { "txn_id", txn }, { "payment_status", "Completed" },
-				{ "payer_email", "payer@example.com" }, { "first_name", "CW" }, { "item_name1", "CW order" }, { "quantity1", "1" } };
+				{ "payer_email", "payer@example.com" }, { "first_name", "CW" }, { "item_name1", "CW order" }, { "quantity1", "1" },
+				{ "receiver_email", "shop@example.com" }, { "mc_gross", "20.00" } };
 			paypal.Post("OrderReply.aspx", ipn("2104", "CW2104TXN00000001"));
 			Assert.Equal("0", site.Sql("SELECT PayStatus FROM Orders WHERE OrderID=2104"));
 
@@ -371,9 +379,17 @@ namespace quatetra.Tests
 			Assert.Equal("0", site.Sql("SELECT PayStatus FROM Orders WHERE OrderID=2104"));
 
 			paypal.Get("PaymentGateway.axd?verify=CW2104TXN00000001");
+			foreach (string[] wrong in new[] { new[] { "payment_status", "Pending" }, new[] { "receiver_email", "other@example.com" }, new[] { "mc_gross", "0.01" } })
+			{
+				Dictionary<string, string> notice = ipn("2104", "CW2104TXN00000001");
+				notice[wrong[0]] = wrong[1];
+				paypal.Post("OrderReply.aspx", notice);
+				Assert.Equal("0", site.Sql("SELECT PayStatus FROM Orders WHERE OrderID=2104"));
+			}
 			Assert.Equal(200, paypal.Post("OrderReply.aspx", ipn("2104", "CW2104TXN00000001")).Status);
 			Assert.Equal("2", site.Sql("SELECT PayStatus FROM Orders WHERE OrderID=2104"));
-			Assert.Contains("Paypal", site.Sql("SELECT ManageHistory FROM Orders WHERE OrderID=2104"));
+			paypal.Post("OrderReply.aspx", ipn("2104", "CW2104TXN00000001"));  // a repeated notice books nothing more
+			Assert.Single(Regex.Matches(site.Sql("SELECT ManageHistory FROM Orders WHERE OrderID=2104"), "Paypal"));
 		}
 	}
 }
