@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -7,14 +8,14 @@ using System.Web;
 namespace quatetra
 {
 	/// <summary>
-	/// 登录验证码：生成随机码，写入 LoginCode Cookie，并输出验证码图片。
+	/// 登录验证码：生成随机码，把它加上 SecurityKey 的 MD5 写入 LoginCode Cookie，并输出验证码图片。
 	/// </summary>
 	public class CheckCode : System.Web.UI.Page
 	{
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			string code = new Random().Next(1000, 10000).ToString();
-			Response.Cookies.Add(new HttpCookie("LoginCode", code));
+			Response.Cookies.Add(new HttpCookie("LoginCode", new MeltaRoMD5().MD5Encrypt(code + ConfigurationSettings.AppSettings["SecurityKey"], 32)));
 
 			Bitmap image = new Bitmap(50, 20);
 			Graphics g = Graphics.FromImage(image);

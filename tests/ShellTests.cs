@@ -44,11 +44,16 @@ namespace quatetra.Tests
 			{
 				Browser b = site.NewBrowser();
 				b.Get("CheckCode.aspx");
-				string code = b.Cookies.GetCookies(new System.Uri(site.BaseUrl))["LoginCode"].Value;
 				var f = new Dictionary<string, string> { { "memberName", "admin" }, { "memberPass", "admin" }, { "keepLogin", "0" }, { "logincode", "0" } };
 				b.Post("Login.aspx", f);
 				Assert.NotEqual(200, b.Get("Admin/Left.aspx").Status);
-				f["logincode"] = code;
+				// the cookie carries the code only as its MD5 with web.config's SecurityKey: one the browser makes itself is refused
+				System.Uri site1 = new System.Uri(site.BaseUrl);
+				f["logincode"] = "1234";
+				b.Cookies.Add(site1, new System.Net.Cookie("LoginCode", "1234"));
+				b.Post("Login.aspx", f);
+				Assert.NotEqual(200, b.Get("Admin/Left.aspx").Status);
+				b.Cookies.Add(site1, new System.Net.Cookie("LoginCode", Shared.Md5("1234quatetra")));  // as CheckCode.aspx sets it for the code 1234
 				Assert.EndsWith("/Default.aspx", b.Post("Login.aspx", f).Url);
 				Assert.Equal(200, b.Get("Admin/Left.aspx").Status);
 			}
