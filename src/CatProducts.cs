@@ -86,7 +86,7 @@ namespace quatetra{
 				sql+= "	ProductID = " + productID;
 				sql+= ",Sort = " + sort;
 				sql+= ",AddTime = '" + addTime + "'";
-				sql+= " WHERE CategoryID = " + categoryID;
+				sql+= " WHERE CategoryID = " + categoryID + " AND ProductID = " + productID;
 			OleDbCommand cmd = new OleDbCommand(sql,conn);
 
 			int iReturn = 0;
