@@ -15,7 +15,7 @@ namespace quatetra
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			string code = new Random().Next(1000, 10000).ToString();
-			Response.Cookies.Add(new HttpCookie("LoginCode", new MeltaRoMD5().MD5Encrypt(code + ConfigurationSettings.AppSettings["SecurityKey"], 32)));
+			Response.Cookies.Add(new HttpCookie("LoginCode", CodeHash(code)));
 
 			Bitmap image = new Bitmap(50, 20);
 			Graphics g = Graphics.FromImage(image);
@@ -30,6 +30,12 @@ namespace quatetra
 			Response.ContentType = "image/gif";
 			Response.BinaryWrite(ms.ToArray());
 			Response.End();
+		}
+
+		// LoginCode Cookie 中保存的值：验证码加上 SecurityKey 的 MD5，Login 用它核对输入的验证码
+		public static string CodeHash(string code)
+		{
+			return new MeltaRoMD5().MD5Encrypt(code + ConfigurationSettings.AppSettings["SecurityKey"], 32);
 		}
 
 		#region Web 窗体设计器生成的代码

@@ -67,7 +67,7 @@ namespace quatetra
 				{
 					if(config.Settings.Split('|')[3].ToString()=="1")
 					{
-						if(new MeltaRoMD5().MD5Encrypt(Request.Form["logincode"] + ConfigurationSettings.AppSettings["SecurityKey"], 32)==Request.Cookies["LoginCode"].Value)
+						if(CheckCode.CodeHash(Request.Form["logincode"])==Request.Cookies["LoginCode"].Value)
 							BindLogin();
 					}
 					else
@@ -219,7 +219,7 @@ namespace quatetra
 			{
 				if(config.Settings.Split('|')[3].ToString()=="1")
 				{
-					if(new MeltaRoMD5().MD5Encrypt(logincode.Text.Trim() + ConfigurationSettings.AppSettings["SecurityKey"], 32)==Request.Cookies["LoginCode"].Value)
+					if(CheckCode.CodeHash(logincode.Text.Trim())==Request.Cookies["LoginCode"].Value)
 					{
 						// Put user code to initialize the page here
 						string memberName = txtName.Text.Trim();
